@@ -1,0 +1,92 @@
+using System;
+using UnityEngine;
+public class HandleMsgSystem : Aspect, IStart, IDestroy
+{
+    public bool IsBannerLoaded { get; private set; }
+    public bool IsRewardLoaded { get; private set; }
+    public void OnStart()
+    {
+        Ads.OnAdsFinished = OnAdsFinished;
+        Ads.OnAdsLoaded = OnAdsLoaded;
+        Ads.RequestAds(Ads.AdsType.rewardVideo);
+        Singleton<MsgManager>.Instance.AddObserver("ShowRoleDetail", ObserverShowRoleDetail);
+        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterAttack", ObserverShowFightStart);
+        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterWait", ObserverShowTurnStart);
+        Singleton<MsgManager>.Instance.AddObserver("PositionRoleCard", ObserverPositionRoleCard);
+        Singleton<MsgManager>.Instance.AddObserver("MoveRoleCardToGrid", ObserverMoveCardToGrid);
+        Singleton<MsgManager>.Instance.AddObserver("AdsShowReward", ObserverShowRewardAds);
+    }
+    public void OnDestroy()
+    {
+        Singleton<MsgManager>.Instance.RemoveObserver("ShowRoleDetail", ObserverShowRoleDetail);
+        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterAttack", ObserverShowFightStart);
+        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterWait", ObserverShowTurnStart);
+        Singleton<MsgManager>.Instance.RemoveObserver("PositionRoleCard", ObserverPositionRoleCard);
+        Singleton<MsgManager>.Instance.RemoveObserver("MoveRoleCardToGrid", ObserverMoveCardToGrid);
+        Singleton<MsgManager>.Instance.RemoveObserver("AdsShowReward", ObserverShowRewardAds);
+    }
+    // Observer Detail
+    private void ObserverShowRoleDetail(object[] data)
+    {
+        UIManager.OpenUI<RoleDetailUI>().Setup((Role)data[0]);
+    }
+    private void ObserverShowFightStart(object[] data)
+    {
+        UIManager.OpenUI<FightStartUI>().Setup(false);
+    }
+    private void ObserverShowTurnStart(object[] data)
+    {
+        UIManager.OpenUI<FightStartUI>().Setup(true);
+    }
+    private void ObserverMoveCardToGrid(object[] data)
+    {
+        BattleEffectUI ui;
+        if (UIManager.CheckUI<BattleEffectUI>())
+            ui = UIManager.GetUI<BattleEffectUI>();
+        else
+            ui = UIManager.OpenUI<BattleEffectUI>();
+        ui.MoveRoleCardToGrid((Transform)data[0], (BaseGrid)data[1], (Action)data[2]);
+    }
+    private void ObserverPositionRoleCard(object[] data)
+    {
+        BattleEffectUI ui;
+        if (UIManager.CheckUI<BattleEffectUI>())
+            ui = UIManager.GetUI<BattleEffectUI>();
+        else
+            ui = UIManager.OpenUI<BattleEffectUI>();
+        ui.PositonRoleCard((Transform)data[0], (Vector3)data[1], (bool)data[2]);
+    }
+    private void ObserverShowRewardAds(object[] data)
+    {
+        Ads.ShowAds(Ads.AdsType.rewardVideo);
+    }
+
+    public void OnAdsFinished(Ads.AdsType _type, string argType = null, double argAmount = 0d)
+    {
+        if (Ads.AdsType.rewardVideo == _type)
+        {
+            Ads.RequestAds(Ads.AdsType.rewardVideo);
+            if (null != argType)
+            {
+                Singleton<BattleCenter>.Instance.WatchAdsDone();
+                Singleton<MsgManager>.Instance.SendMessage("AdsRewardDone");
+            }
+        }
+    }
+
+    public void OnAdsLoaded(Ads.AdsType _type, string argType = null, double argAmount = 0d)
+    {
+        switch (_type)
+        {
+            case Ads.AdsType.banner:
+                {
+                    IsBannerLoaded = true;
+                    if (UIManager.CheckUI<PlayerStatusUI>())
+                    {
+                        UIManager.GetUI<PlayerStatusUI>().SetUpPadding(85f);
+                    }
+                }
+                break;
+        }
+    }
+}

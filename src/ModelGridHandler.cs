@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// 战斗场地拖拽投放句柄
+/// </summary>
+public class ModelGridHandler : BaseGridHandler
+{
+    public override void OnBeginDrag(PointerEventData eventData)
+    {
+        if (Grid is EnemyGrid)
+        {
+            return;
+        }
+        base.OnBeginDrag(eventData);
+        if (m_isDragging)
+        {
+            Singleton<MsgManager>.Instance.SendMessage("BattleShowArrow", false, transform.position);
+        }
+    }
+
+    public override void OnEndDrag(PointerEventData eventData)
+    {
+        if (Grid is EnemyGrid) 
+        {
+            return;
+        }
+        base.OnEndDrag(eventData);
+        Singleton<MsgManager>.Instance.SendMessage("BattleHideArrow");
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PassiveSkill : BaseSkill
+{
+    public PassiveSkill()
+    {
+        SkillType = SkillType.passive;
+    }
+}
