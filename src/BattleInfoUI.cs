@@ -62,7 +62,7 @@ public class BattleInfoUI : UIBase
 
     private void RegisterPools()
     {
-        for (int i = (int)InfoType.PlayerLifeBar; i < (int)InfoType.ProjectileHit; i++)
+        for (int i = (int)InfoType.PlayerLifeBar; i < (int)InfoType.MaxCount; i++)
         {
             string resPath = GetInfoResName((InfoType)i);
             PoolManager.AddEntry(resPath, ResourceManager.LoadPrefabSync(resPath) as GameObject, 1, 100);
@@ -71,7 +71,7 @@ public class BattleInfoUI : UIBase
 
     private void UnregisterPools()
     {
-        for (int i = (int)InfoType.PlayerLifeBar; i < (int)InfoType.ProjectileHit; i++)
+        for (int i = (int)InfoType.PlayerLifeBar; i < (int)InfoType.MaxCount; i++)
         {
             PoolManager.ClearEntry(GetInfoResName((InfoType)i));
         }

@@ -38,7 +38,7 @@ public class GameCenter : Singleton<GameCenter> {
             if(obj == null) {
                 Debug.Log("不存在配置表" + configType);
             }
-            configs.Add(configType, new CfgData<Config>(Config.Instance.ReadfileByData(obj)));
+            configs.Add(configType, new CfgData<Config>(Beacon.Logic.Config.Instance.ReadfileByData(obj)));
             ResourceManager.UnloadAssetBundle("Config/" + configType, true);
         }
         return configs[configType];

@@ -22,6 +22,7 @@ public class LoadManager : MonoBehaviour
     {
         var gc = Singleton<GameCenter>.Instance;
         yield return null;
+        StartCoroutine(LoadLevel("Battle"));
     }
 
     IEnumerator LoadLevel(string str)

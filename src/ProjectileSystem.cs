@@ -1,3 +1,4 @@
+using Battle.Projectile;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public delegate void StrDelegate(string str);
-
 public class UI_Prefab : MonoBehaviour, IBeginDragHandler
 {
     public List<UI_ListManager> Lists;

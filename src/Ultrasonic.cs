@@ -20,7 +20,7 @@ public class Ultrasonic : ActionSkill
         Projectile.GetComponentInChildren<SkillTrigger>().delMessage += delegate(object[] msg) 
         {
             UnitTrigger trigger = ((Collider)msg[0]).GetComponentInChildren<UnitTrigger>();
-            if (trigger != null && trigger.TriggerType == eTriggerType.Role)
+            if (trigger != null && trigger.TriggerType == eTriggerType.role)
             {
                 Role role = ((RoleTrigger)trigger).Role;
                 if (targetList.Contains(role))

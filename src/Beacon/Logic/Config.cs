@@ -1,4 +1,3 @@
-using Beacon.Logic.Message;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
