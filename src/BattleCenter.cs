@@ -396,7 +396,7 @@ public class BattleCenter : Singleton<BattleCenter>
 
     public void Btn_AddExp()
     {
-        if (RemoveCoin(5))
+        if (BattleData.Level < 10 && RemoveCoin(5))
         {
             AddExp(5);
         }
@@ -493,7 +493,7 @@ public class BattleCenter : Singleton<BattleCenter>
         var prelevel = BattleData.Level;
         // Exp is a running total that is never reduced. ExpLevels[n] is the total needed to leave
         // level n, and one call can pass several levels.
-        while (BattleData.Exp >= BattleData.ExpLevels[BattleData.Level])
+        while (BattleData.Level < 10 && BattleData.Exp >= BattleData.ExpLevels[BattleData.Level])
         {
             BattleData.Level += 1;
         }

@@ -132,7 +132,10 @@ public class BattleGrid : BaseGrid {
                 OnItemExit();
                 role.DestroyModel();
                 OnItemInit(newRole);
-                BattleMono.GetSystem<EffectSystem>().NewEffect("Prefab/VFX/VFX_LevelUp", newRole.Model);
+                // newRole has no model left when it merged again in OnItemInit.
+                if (newRole.Model != null) {
+                    BattleMono.GetSystem<EffectSystem>().NewEffect("Prefab/VFX/VFX_LevelUp", newRole.Model);
+                }
                 // Clear the Battle_Miss window left by the exits so it can play again.
                 // Battle_LevelUp takes over the 0.2 s window.
                 if (Singleton<AudioManager>.Instance.CheckAudioSingle("Battle_Miss")) {

@@ -68,6 +68,7 @@ public class ShopItem : MonoBehaviour
             // The price equals the rarity, e.g. a Rare 3 unit costs 3 gold, matching the check in
             // ObserverRefreshCoin.
             coinTxt.text = rare.ToString();
+            ObserverRefreshCoin(null);
             buyBtn.gameObject.SetActive(true);
             nodeBtn.interactable = true;
             //监听
@@ -118,8 +119,8 @@ public class ShopItem : MonoBehaviour
     }
 
     /// <summary>
-    /// The price colour changes only when RefreshPlayerCoin arrives: red when gold is below the
-    /// price.
+    /// The price colour is set with the slot and on each RefreshPlayerCoin: red when gold is below
+    /// the price.
     /// </summary>
     public void ObserverRefreshCoin(object[] data)
     {

@@ -48,7 +48,7 @@ public class ShopUI : UIBase
     public void OnClickRefresh()
     {
         Singleton<BattleCenter>.Instance.Btn_FreshShop();
-        lockImg.sprite = unLockSprite;
+        lockImg.sprite = Singleton<BattleCenter>.Instance.BattleData.Locked ? lockSprite : unLockSprite;
     }
 
     public void OnClickLock()
