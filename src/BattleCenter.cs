@@ -396,7 +396,7 @@ public class BattleCenter : Singleton<BattleCenter>
 
     public void Btn_AddExp()
     {
-        if (BattleData.Level < 10 && RemoveCoin(5))
+        if (RemoveCoin(5))
         {
             AddExp(5);
         }

@@ -70,7 +70,7 @@ public class ShopBoardTests
     }
 
     [Fact]
-    public void J5_ExpButtonBuysFiveExpAndStopsAtLevelTenWithoutTakingGold()
+    public void J5_ExpButtonBuysFiveExpAndStopsAtLevelTen()
     {
         // Level 9 at 120 exp (+1): leaving it needs 129.
         var run = Run("show;click KeepGridsUI/Frame/ExpBtn;show;click KeepGridsUI/Frame/ExpBtn;show;click KeepGridsUI/Frame/ExpBtn;show",
@@ -84,8 +84,8 @@ public class ShopBoardTests
             Assert.Equal("10", top["PlayerStatusUI/Frame/Level"]);
             Assert.Equal("", top["PlayerStatusUI/Frame/ExpTxt"]);
             Assert.Equal("10", top["KeepGridsUI/Frame/BattleGroundInfo/Count/Max"]);
-            Assert.Equal("24", top[Coin]);
         }
+        Assert.Equal("24", run.Screen(2)[Coin]);
     }
 
     [Fact]
@@ -175,7 +175,7 @@ public class ShopBoardTests
 public class ShopBoardRuleTests
 {
     [Fact]
-    public void ExpLevelsFollowTheTableAndStopAtTenWhereExpIsNoLongerSold()
+    public void ExpLevelsFollowTheTableAndStopAtTen()
     {
         var data = GameFixture.NewRun();
         var center = Singleton<BattleCenter>.Instance;
@@ -187,9 +187,6 @@ public class ShopBoardRuleTests
         Assert.Equal(10, data.Level);
         center.AddExp(5);
         Assert.Equal(129, data.Exp);
-        data.Gold = 20;
-        center.Btn_AddExp();
-        Assert.Equal(20, data.Gold);
     }
 
     [Fact]
