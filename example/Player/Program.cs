@@ -27,15 +27,26 @@ static class Program
                 continue;
             }
             Console.WriteLine("> " + line.Trim());
-            switch (words[0])
+            if (words[0] == "quit")
             {
-                case "wait": Engine.Run(float.Parse(words[1])); break;
-                case "click": Click(words[1]); break;
-                case "drag": Drag(words[1], words[2]); break;
-                case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1], true)); Engine.Step(); break;
-                case "show": Show(); break;
-                case "quit": return;
-                default: Console.WriteLine("unknown command: " + words[0]); break;
+                return;
+            }
+            // As Unity's event system does, an exception in a handler is logged and play goes on.
+            try
+            {
+                switch (words[0])
+                {
+                    case "wait": Engine.Run(float.Parse(words[1])); break;
+                    case "click": Click(words[1]); break;
+                    case "drag": Drag(words[1], words[2]); break;
+                    case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1], true)); Engine.Step(); break;
+                    case "show": Show(); break;
+                    default: Console.WriteLine("unknown command: " + words[0]); break;
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
     }
