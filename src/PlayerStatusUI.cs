@@ -120,7 +120,7 @@ public class PlayerStatusUI : UIBase
         {
             Singleton<BattleCenter>.Instance.BattleData.NeedShowAD = true;
         }
-        ShowADGroup();
+        showADGroup.gameObject.SetActive(Singleton<BattleCenter>.Instance.BattleData.NeedShowAD);
 
         waitImg.gameObject.SetActive(true);
         timeTxt.gameObject.SetActive(false);

@@ -1,0 +1,116 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>J14 to J17 through the start: save and resume, settings, the reward ad, the system language.</summary>
+public class SaveSettingsTests
+{
+    const string Settings = "click PlayerStatusUI/Frame/Top/SettingBtn;";
+    const string AdLabel = "PlayerStatusUI/Frame/AdBtn/Label";
+
+    /// <summary>A data folder holding a save at that wave: a Knight on board slot 2, an Archer on the bench.</summary>
+    static string Saved(int wave)
+    {
+        string Strings(string name, int count, params string[] ids)
+        {
+            return "<" + name + ">" + string.Concat(Enumerable.Range(0, count).Select(i => i < ids.Length && ids[i] != null
+                ? "<string>" + ids[i] + "</string>" : "<string xsi:nil=\"true\"/>")) + "</" + name + ">";
+        }
+        string dir = Directory.CreateTempSubdirectory("game").FullName;
+        File.WriteAllText(Path.Combine(dir, "GameData.xml"),
+            "<GameData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><playerdata><BattleData>" +
+            "<ChapterId>1</ChapterId><Hp>12</Hp><Gold>10</Gold><Exp>1</Exp><Level>1</Level><Wave>" + wave + "</Wave>" +
+            Strings("Shops", 5) + Strings("PlayerRoles", 30, null, null, "Knight_1") + Strings("KeepRoles", 8, "Archer_1") +
+            "<ShopRandomSeed>7</ShopRandomSeed><EnemyRandomSeed>7</EnemyRandomSeed></BattleData><EndWave>20</EndWave></playerdata></GameData>");
+        return dir;
+    }
+
+    /// <summary>PlayerRun.Start with the system language set by the environment.</summary>
+    static PlayerRun StartIn(string language, string commands)
+    {
+        var run = new PlayerRun { DataPath = Directory.CreateTempSubdirectory("game").FullName };
+        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        info.Environment["GAME_DATA_PATH"] = run.DataPath;
+        info.Environment["LANG"] = info.Environment["LC_ALL"] = language;
+        using (Process process = Process.Start(info))
+        {
+            var err = process.StandardError.ReadToEndAsync();
+            process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
+            process.StandardInput.Close();
+            run.Out = process.StandardOutput.ReadToEnd();
+            run.Err = err.Result;
+            process.WaitForExit();
+        }
+        return run;
+    }
+
+    [Fact]
+    public void J14_ARoundPlayedThenQuitResumesWithTheSameStatusShopBenchAndBoard()
+    {
+        // Two one-gold roles from the opening shop: the first to the board, the second stays on the bench.
+        var live = PlayerRun.Start("wait 3.5;click ShopUI/Frame/Items/Item0/Buy;wait 1;drag KeepGridsUI/Frame/Keeps/Keep0 Board/P2;" +
+            "click ShopUI/Frame/Items/Item1/Buy;wait 1;click PlayerStatusUI/Frame/StartFightBtn;wait 52;click KeepGridsUI/Frame/Keeps/Keep0;show");
+        var resumed = PlayerRun.Start("wait 3.5;click KeepGridsUI/Frame/Keeps/Keep0;show", live.DataPath);
+        Assert.True(live.Clean && resumed.Clean, live.Err + resumed.Err);
+        Assert.Equal("Wave 2/20", resumed.Screen()["PlayerStatusUI/Frame/Top/Wave"]);
+        Assert.Contains("RoleDetailUI/Frame/Name", resumed.Screen().Keys);
+        // Everything but the fight-worn life bars (BattleInfoUI) is the same.
+        Assert.Equal(live.Screen().Where(p => !p.Key.StartsWith("BattleInfoUI")), resumed.Screen().Where(p => !p.Key.StartsWith("BattleInfoUI")));
+        Assert.Equal(live.Models(), resumed.Models());
+        Assert.Contains(resumed.Models(), m => m.Z < 0);
+    }
+
+    [Fact]
+    public void J15_MutedMusicAndSoundStayMutedAfterARestartOfTheProgramAndRestartBeginsAFreshRun()
+    {
+        string data = Saved(4);
+        var first = PlayerRun.Start("wait 3.5;" + Settings + "click SettingUI/Frame/Music/Handler;click SettingUI/Frame/Sound/Handler;" +
+            "wait 0.5;click SettingUI/Frame/CloseBtn;click ShopUI/Frame/Items/Item0/Buy;wait 1", data);
+        Assert.Contains("sound: Kings Trailer", first.Out);
+        Assert.DoesNotContain("sound:", first.Out.Substring(first.Out.IndexOf("> wait 0.5")));
+        var second = PlayerRun.Start("wait 3.5;show;" + Settings + "click SettingUI/Frame/RestartBtn;wait 3;show", data);
+        Assert.True(first.Clean && second.Clean, first.Err + second.Err);
+        Assert.DoesNotContain("sound:", second.Out);
+        Assert.Equal("Wave 4/20", second.Screen(0)["PlayerStatusUI/Frame/Top/Wave"]);
+        Assert.Contains(AdLabel, second.Screen(0).Keys);
+        Assert.Single(second.Models(0), m => m.Z < 0);
+        // The fresh run: wave 1, full HP, starting gold, an empty board and no ad offer left over.
+        var fresh = second.Screen(1);
+        Assert.Equal("Wave 1/20", fresh["PlayerStatusUI/Frame/Top/Wave"]);
+        Assert.Equal("30", fresh["PlayerStatusUI/Frame/Top/HpTxt"]);
+        Assert.Equal("2", fresh["PlayerStatusUI/Frame/Coin"]);
+        Assert.DoesNotContain(AdLabel, fresh.Keys);
+        Assert.DoesNotContain(second.Models(1), m => m.Z < 0);
+    }
+
+    [Fact]
+    public void J16_TheFourthWaveOffersTheAdWhichGivesThreeToFiveGoldOnce()
+    {
+        var run = PlayerRun.Start("wait 3.5;show;click PlayerStatusUI/Frame/AdBtn;show;click PlayerStatusUI/Frame/AdBtn;show", Saved(4));
+        Assert.True(run.Clean, run.Err);
+        Assert.Equal("Watch ad", run.Screen(0)[AdLabel]);
+        int before = int.Parse(run.Screen(0)["PlayerStatusUI/Frame/Coin"]);
+        int after = int.Parse(run.Screen(1)["PlayerStatusUI/Frame/Coin"]);
+        Assert.InRange(after - before, 3, 5);
+        Assert.DoesNotContain(AdLabel, run.Screen(1).Keys);
+        Assert.Equal(after.ToString(), run.Screen(2)["PlayerStatusUI/Frame/Coin"]);
+    }
+
+    [Fact]
+    public void J17_TextsFollowTheSystemLanguage()
+    {
+        var zh = StartIn("zh_CN.UTF-8", "wait 3.5;show");
+        var en = StartIn("en_US.UTF-8", "wait 3.5;show");
+        Assert.True(zh.Clean && en.Clean, zh.Err + en.Err);
+        Assert.Equal("准备阶段", zh.Screen()["PlayerStatusUI/Frame/Top/Phase"]);
+        Assert.Equal("波次 1/20", zh.Screen()["PlayerStatusUI/Frame/Top/Wave"]);
+        Assert.Equal("Preparing", en.Screen()["PlayerStatusUI/Frame/Top/Phase"]);
+    }
+}
