@@ -43,6 +43,7 @@ public class AttackStage : BattleStage
             }
         }
         time = 45;
+        Singleton<MsgManager>.Instance.SendMessage("RefreshBattleAttackTime", time);
         UIManager.CloseUI<RoleDetailUI>();
         UIManager.CloseUI<ShopUI>();
         Singleton<MsgManager>.Instance.SendMessage("BattleStateEnterAttack");

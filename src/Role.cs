@@ -92,6 +92,7 @@ public class Role : Unit
         if (Model != null)
         {
             DestroyModel();
+            OnDestory?.Invoke();
         }
         BattleMono.GetSystem<PoolSystem>().CheckPool(ROLE_BASE_PATH);
         Model = PoolManager.Dequeue(ROLE_BASE_PATH).gameObject;
@@ -226,7 +227,7 @@ public class Role : Unit
             Singleton<AudioManager>.Instance.PlayOnceSingle(new string[] { "Battle_Hit", "Battle_Hit2", "Battle_Hit3", "Battle_Hit4", "Battle_Hit5" }, 0.1f);
         }
         //进行护甲计算
-        dmg *= 20 / (Mathf.Max(-10, GetProperty(PropertyType.Armor)) + 20);
+        dmg *= 20 / (Mathf.Max(-10, target.GetProperty(PropertyType.Armor)) + 20);
         if (GetProperty(PropertyType.Draw) > 0)
         {
             OnHeal(GetProperty(PropertyType.Draw) * dmg);

@@ -162,7 +162,7 @@ public class SkillGroup
     {
         for (int i = 0; i < m_buffs.Count; i++)
         {
-            if (m_buffs[i].Config.GetData("Group") == id)
+            if (!m_buffs[i].IsRemoved && m_buffs[i].Config.GetData("Group") == id)
             {
                 return m_buffs[i];
             }

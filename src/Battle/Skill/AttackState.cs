@@ -25,6 +25,12 @@ namespace Battle.Skill
             }
         }
 
+        public override void OnExit()
+        {
+            // 动作被打断（眩晕、死亡、回合结束）时，丢掉还没到的判定点，免得下个动作把它一起触发
+            role.AnimCall["AttackPoint"] = () => { };
+        }
+
         public override void OnMsg(params object[] p)
         {
             if ((string)p[0] == "ActionDone")
