@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 /// <summary>
 /// Runs the start (example/Player) on typed commands with its own data folder, and reads what it
@@ -14,7 +15,8 @@ public class PlayerRun
     public string Err;
     public string DataPath;
 
-    public static PlayerRun Start(string commands, string dataPath = null)
+    /// <summary>The start on these commands; a language sets the system language by the environment.</summary>
+    public static PlayerRun Start(string commands, string dataPath = null, string language = null)
     {
         var run = new PlayerRun { DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName };
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
@@ -24,6 +26,10 @@ public class PlayerRun
             RedirectStandardError = true,
         };
         info.Environment["GAME_DATA_PATH"] = run.DataPath;
+        if (language != null)
+        {
+            info.Environment["LANG"] = info.Environment["LC_ALL"] = language;
+        }
         using (Process process = Process.Start(info))
         {
             var err = process.StandardError.ReadToEndAsync();
@@ -34,6 +40,32 @@ public class PlayerRun
             process.WaitForExit();
         }
         return run;
+    }
+
+    /// <summary>
+    /// A data folder holding a save in the form GameDataManager writes, which the start resumes:
+    /// shop, board and bench as "slot=role" lists; shop and enemy seeds 7 (the enemies of wave 1 are
+    /// one Knight_1, of wave 10 five roles of 8 stars in all). The start adds its income and 1 exp.
+    /// </summary>
+    public static string Save(int wave = 1, int hp = 30, int gold = 10, int level = 1, int exp = 1, string shops = "",
+        string board = "", string bench = "", bool locked = false, int endWave = 20)
+    {
+        string Slots(int n, string spec)
+        {
+            var slots = new string[n];
+            foreach (string[] kv in spec.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(s => s.Split('=')))
+            {
+                slots[int.Parse(kv[0])] = kv[1];
+            }
+            return string.Concat(slots.Select(s => s == null ? "<string xsi:nil=\"true\" />" : "<string>" + s + "</string>"));
+        }
+        string dir = Directory.CreateTempSubdirectory("game").FullName;
+        File.WriteAllText(Path.Combine(dir, "GameData.xml"), "<GameData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><playerdata><BattleData>"
+            + $"<ChapterId>1</ChapterId><Hp>{hp}</Hp><Gold>{gold}</Gold><Exp>{exp}</Exp><Level>{level}</Level><Wave>{wave}</Wave>"
+            + $"<Shops>{Slots(5, shops)}</Shops><PlayerRoles>{Slots(30, board)}</PlayerRoles><KeepRoles>{Slots(8, bench)}</KeepRoles>"
+            + $"<Locked>{locked.ToString().ToLower()}</Locked><ShopRandomSeed>7</ShopRandomSeed><EnemyRandomSeed>7</EnemyRandomSeed>"
+            + $"</BattleData><EndWave>{endWave}</EndWave></playerdata></GameData>");
+        return dir;
     }
 
     /// <summary>The role models of the n-th `show`: name and position.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -9,47 +8,6 @@ public class SaveSettingsTests
 {
     const string Settings = "click PlayerStatusUI/Frame/Top/SettingBtn;";
     const string AdLabel = "PlayerStatusUI/Frame/AdBtn/Label";
-
-    /// <summary>A data folder holding a save at that wave: a Knight on board slot 2, an Archer on the bench.</summary>
-    static string Saved(int wave)
-    {
-        string Strings(string name, int count, params string[] ids)
-        {
-            return "<" + name + ">" + string.Concat(Enumerable.Range(0, count).Select(i => i < ids.Length && ids[i] != null
-                ? "<string>" + ids[i] + "</string>" : "<string xsi:nil=\"true\"/>")) + "</" + name + ">";
-        }
-        string dir = Directory.CreateTempSubdirectory("game").FullName;
-        File.WriteAllText(Path.Combine(dir, "GameData.xml"),
-            "<GameData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><playerdata><BattleData>" +
-            "<ChapterId>1</ChapterId><Hp>12</Hp><Gold>10</Gold><Exp>1</Exp><Level>1</Level><Wave>" + wave + "</Wave>" +
-            Strings("Shops", 5) + Strings("PlayerRoles", 30, null, null, "Knight_1") + Strings("KeepRoles", 8, "Archer_1") +
-            "<ShopRandomSeed>7</ShopRandomSeed><EnemyRandomSeed>7</EnemyRandomSeed></BattleData><EndWave>20</EndWave></playerdata></GameData>");
-        return dir;
-    }
-
-    /// <summary>PlayerRun.Start with the system language set by the environment.</summary>
-    static PlayerRun StartIn(string language, string commands)
-    {
-        var run = new PlayerRun { DataPath = Directory.CreateTempSubdirectory("game").FullName };
-        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-        };
-        info.Environment["GAME_DATA_PATH"] = run.DataPath;
-        info.Environment["LANG"] = info.Environment["LC_ALL"] = language;
-        using (Process process = Process.Start(info))
-        {
-            var err = process.StandardError.ReadToEndAsync();
-            process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
-            process.StandardInput.Close();
-            run.Out = process.StandardOutput.ReadToEnd();
-            run.Err = err.Result;
-            process.WaitForExit();
-        }
-        return run;
-    }
 
     [Fact]
     public void J14_ARoundPlayedThenQuitResumesWithTheSameStatusShopBenchAndBoard()
@@ -70,7 +28,7 @@ public class SaveSettingsTests
     [Fact]
     public void J15_MutedMusicAndSoundStayMutedAfterARestartOfTheProgramAndRestartBeginsAFreshRun()
     {
-        string data = Saved(4);
+        string data = PlayerRun.Save(wave: 4, hp: 12, board: "2=Knight_1", bench: "0=Archer_1");
         var first = PlayerRun.Start("wait 3.5;" + Settings + "click SettingUI/Frame/Music/Handler;click SettingUI/Frame/Sound/Handler;" +
             "wait 0.5;click SettingUI/Frame/CloseBtn;click ShopUI/Frame/Items/Item0/Buy;wait 1", data);
         Assert.Contains("sound: Kings Trailer", first.Out);
@@ -91,9 +49,19 @@ public class SaveSettingsTests
     }
 
     [Fact]
+    public void J15_RestartInTheMiddleOfAFightDropsTheShotsInFlightAndBeginsAFreshRun()
+    {
+        var run = PlayerRun.Start("wait 3;click PlayerStatusUI/Frame/StartFightBtn;wait 1.7;" + Settings + "click SettingUI/Frame/RestartBtn;wait 3;show",
+            PlayerRun.Save(wave: 10, level: 10, exp: 200, board: "0=Archer_1,1=Gunner_1,2=Ninja_1,3=Priest_1"));
+        Assert.True(run.Clean, run.Err);
+        Assert.Equal("Wave 1/20", run.Screen()["PlayerStatusUI/Frame/Top/Wave"]);
+        Assert.Contains("ShopUI/Frame/Items/Item0/Name", run.Screen().Keys);
+    }
+
+    [Fact]
     public void J16_TheFourthWaveOffersTheAdWhichGivesThreeToFiveGoldOnce()
     {
-        var run = PlayerRun.Start("wait 3.5;show;click PlayerStatusUI/Frame/AdBtn;show;click PlayerStatusUI/Frame/AdBtn;show", Saved(4));
+        var run = PlayerRun.Start("wait 3.5;show;click PlayerStatusUI/Frame/AdBtn;show;click PlayerStatusUI/Frame/AdBtn;show", PlayerRun.Save(wave: 4, hp: 12, board: "2=Knight_1", bench: "0=Archer_1"));
         Assert.True(run.Clean, run.Err);
         Assert.Equal("Watch ad", run.Screen(0)[AdLabel]);
         int before = int.Parse(run.Screen(0)["PlayerStatusUI/Frame/Coin"]);
@@ -106,8 +74,8 @@ public class SaveSettingsTests
     [Fact]
     public void J17_TextsFollowTheSystemLanguage()
     {
-        var zh = StartIn("zh_CN.UTF-8", "wait 3.5;show");
-        var en = StartIn("en_US.UTF-8", "wait 3.5;show");
+        var zh = PlayerRun.Start("wait 3.5;show", null, "zh_CN.UTF-8");
+        var en = PlayerRun.Start("wait 3.5;show", null, "en_US.UTF-8");
         Assert.True(zh.Clean && en.Clean, zh.Err + en.Err);
         Assert.Equal("准备阶段", zh.Screen()["PlayerStatusUI/Frame/Top/Phase"]);
         Assert.Equal("波次 1/20", zh.Screen()["PlayerStatusUI/Frame/Top/Wave"]);

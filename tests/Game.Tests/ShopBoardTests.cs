@@ -12,29 +12,6 @@ public class ShopBoardTests
     const string Coin = "PlayerStatusUI/Frame/Coin";
     const string Detail = "RoleDetailUI/Frame/";
 
-    /// <summary>
-    /// A data folder with a wave-1 save: gold, level, exp, lock, shop seed 7, the five shop roles
-    /// and "slot=role" lists for the board and the bench. The start adds its income and 1 exp.
-    /// </summary>
-    public static string Save(int gold, int level, int exp, bool locked, string shops, string board = "", string bench = "")
-    {
-        string Slots(int n, string spec)
-        {
-            var slots = new string[n];
-            foreach (string[] kv in spec.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(s => s.Split('=')))
-            {
-                slots[int.Parse(kv[0])] = kv[1];
-            }
-            return string.Concat(slots.Select(s => "<string>" + s + "</string>"));
-        }
-        string dir = Directory.CreateTempSubdirectory("game").FullName;
-        File.WriteAllText(Path.Combine(dir, "GameData.xml"), "<GameData><playerdata><BattleData><ChapterId>1</ChapterId><Hp>30</Hp>"
-            + $"<Gold>{gold}</Gold><Exp>{exp}</Exp><Level>{level}</Level><Wave>1</Wave><Shops>{Slots(5, shops)}</Shops>"
-            + $"<PlayerRoles>{Slots(30, board)}</PlayerRoles><KeepRoles>{Slots(8, bench)}</KeepRoles><Locked>{locked.ToString().ToLower()}</Locked>"
-            + "<ShopRandomSeed>7</ShopRandomSeed><EnemyRandomSeed>7</EnemyRandomSeed></BattleData><EndWave>20</EndWave></playerdata></GameData>");
-        return dir;
-    }
-
     static PlayerRun Run(string commands, string dataPath)
     {
         var run = PlayerRun.Start("wait 3.5;" + commands, dataPath);
@@ -46,7 +23,7 @@ public class ShopBoardTests
     public void J4_ShopBuysIntoTheFirstFreeSlotRefusesShortGoldAndAFullBenchAndRefreshesForTwo()
     {
         // 6 gold + 1 income; bench slots 2 and 7 free.
-        string data = Save(6, 3, 3, true, "0=Gunner_1,1=Demon_1,2=Archer_1,3=Archer_1,4=Priest_1", bench: "0=Knight_1,1=Knight_1,3=Ninja_1,4=Ninja_1,5=Priest_1,6=Priest_1");
+        string data = PlayerRun.Save(gold: 6, level: 3, exp: 3, locked: true, shops: "0=Gunner_1,1=Demon_1,2=Archer_1,3=Archer_1,4=Priest_1", bench: "0=Knight_1,1=Knight_1,3=Ninja_1,4=Ninja_1,5=Priest_1,6=Priest_1");
         var run = Run("click ShopUI/Frame/Items/Item0/Buy;click ShopUI/Frame/Items/Item1/Buy;show;wait 1.1;"
             + "click ShopUI/Frame/Items/Item2/Buy;click ShopUI/Frame/Items/Item3/Buy;show;wait 1.1;"
             + $"click ShopUI/Frame/RefreshBtn;show;click ShopUI/Frame/RefreshBtn;click {Keeps}2;show", data);
@@ -74,7 +51,7 @@ public class ShopBoardTests
     {
         // Level 9 at 120 exp (+1): leaving it needs 129.
         var run = Run("show;click KeepGridsUI/Frame/ExpBtn;show;click KeepGridsUI/Frame/ExpBtn;show;click KeepGridsUI/Frame/ExpBtn;show",
-            Save(30, 9, 120, true, "0=Knight_1"));
+            PlayerRun.Save(gold: 30, level: 9, exp: 120, locked: true, shops: "0=Knight_1"));
         Assert.Equal("32/40", run.Screen(0)["PlayerStatusUI/Frame/ExpTxt"]);
         Assert.Equal("34", run.Screen(0)[Coin]);
         Assert.Equal("37/40", run.Screen(1)["PlayerStatusUI/Frame/ExpTxt"]);
@@ -92,7 +69,7 @@ public class ShopBoardTests
     public void J6_DragSwapsTwoBoardRolesAndABenchCardWithABoardRole()
     {
         var run = Run($"drag Board/P0 Board/P1;wait 0.5;show;drag {Keeps}0 Board/P0;show;wait 1;show;click {Keeps}0;show",
-            Save(5, 3, 3, true, "", "0=Knight_1,1=Archer_1", "0=Ninja_1"));
+            PlayerRun.Save(gold: 5, level: 3, exp: 3, locked: true, shops: "", board: "0=Knight_1,1=Archer_1", bench: "0=Ninja_1"));
         Assert.Contains(("Archer", -2.5f, -1f), run.Models(0));
         Assert.Contains(("Knight", -1.5f, -1f), run.Models(0));
         // The bench card flies to the board first; its model is built when it arrives.
@@ -107,7 +84,7 @@ public class ShopBoardTests
     public void J7_ThreeOfARoleMergeOnTheBoardAndOnTheBench()
     {
         var run = Run($"drag {Keeps}4 Board/P2;wait 1;click Board/P2;show;click ShopUI/Frame/Items/Item0/Buy;wait 1;click RoleDetailUI/Frame/CloseBtn;click {Keeps}3;show;click {Keeps}0;show",
-            Save(5, 5, 9, true, "0=Archer_1", "0=Knight_1,1=Knight_1", "0=Archer_1,3=Archer_1,4=Knight_1"));
+            PlayerRun.Save(gold: 5, level: 5, exp: 9, locked: true, shops: "0=Archer_1", board: "0=Knight_1,1=Knight_1", bench: "0=Archer_1,3=Archer_1,4=Knight_1"));
         Assert.Equal(("Knight", -0.5f, -1f), Assert.Single(run.Models(0), m => m.Z < 0));
         Assert.Equal("720", run.Screen(0)[Detail + "Stats/Health"]);
         Assert.False(run.Screen(1).ContainsKey(Detail + "Name"));
@@ -119,7 +96,7 @@ public class ShopBoardTests
     public void MergedRoleThatCompletesAnotherThreeMergesAgainOnBoardAndBench()
     {
         var run = Run($"drag {Keeps}4 Board/P2;wait 1;click Board/P2;show;click ShopUI/Frame/Items/Item0/Buy;wait 1.5;click {Keeps}0;show",
-            Save(5, 5, 9, true, "0=Archer_1", "0=Knight_1,1=Knight_1,5=Knight_2,6=Knight_2", "1=Archer_2,2=Archer_1,4=Knight_1,6=Archer_2,7=Archer_1"));
+            PlayerRun.Save(gold: 5, level: 5, exp: 9, locked: true, shops: "0=Archer_1", board: "0=Knight_1,1=Knight_1,5=Knight_2,6=Knight_2", bench: "1=Archer_2,2=Archer_1,4=Knight_1,6=Archer_2,7=Archer_1"));
         Assert.Equal(("Knight", -0.5f, -1f), Assert.Single(run.Models(0), m => m.Z < 0));
         Assert.Equal("1296", run.Screen(0)[Detail + "Stats/Health"]);
         Assert.Equal("972", run.Screen(1)[Detail + "Stats/Health"]);
@@ -130,7 +107,7 @@ public class ShopBoardTests
     {
         // 10 gold + 2 income.
         var run = Run($"drag Board/P0 {Sell};wait 1;show;drag {Keeps}0 {Sell};wait 1;drag {Keeps}1 {Sell};wait 1;click {Keeps}1;show",
-            Save(10, 5, 9, true, "", "0=Knight_1", "0=Gunner_2,1=Gunner_1"));
+            PlayerRun.Save(gold: 10, level: 5, exp: 9, locked: true, shops: "", board: "0=Knight_1", bench: "0=Gunner_2,1=Gunner_1"));
         Assert.Equal("13", run.Screen(0)[Coin]);
         Assert.Equal("0", run.Screen(0)["KeepGridsUI/Frame/BattleGroundInfo/Count/Cur"]);
         Assert.DoesNotContain(run.Models(0), m => m.Z < 0);
@@ -144,7 +121,7 @@ public class ShopBoardTests
         string skills = Detail + "Skills/Skill";
         var run = Run($"click ShopUI/Frame/Items/Item0/Head;show;click {skills}1;show;click {skills}1;wait 0.3;show;click {skills}2;show;"
             + $"click RoleDetailUI/Frame/CloseBtn;click Board/P0;show;click RoleDetailUI/BG;click {Keeps}0/Role_Card;show",
-            Save(5, 5, 9, true, "0=Berserker_1", "0=Knight_2", "0=Gunner_1"));
+            PlayerRun.Save(gold: 5, level: 5, exp: 9, locked: true, shops: "0=Berserker_1", board: "0=Knight_2", bench: "0=Gunner_1"));
         Assert.Equal("Berserker", run.Screen(0)[Detail + "Name"]);
         Assert.Equal("Battle Roar", run.Screen(0)[Detail + "Skill/SkillName"]);
         Assert.Equal("Warrior Bond", run.Screen(1)[Detail + "Skill/SkillName"]);
@@ -162,7 +139,7 @@ public class ShopBoardTests
     {
         // An empty board loses at once, so a turn takes about 4 s.
         var run = Run("show;click ShopUI/Frame/LockBtn;click PlayerStatusUI/Frame/StartFightBtn;wait 6;show;click PlayerStatusUI/Frame/StartFightBtn;wait 6;show",
-            Save(20, 5, 9, false, ""));
+            PlayerRun.Save(gold: 20, level: 5, exp: 9, locked: false, shops: ""));
         string Shop(int n) => string.Join(",", Enumerable.Range(0, 5).Select(i => run.Screen(n)["ShopUI/Frame/Items/Item" + i + "/Name"]));
         Assert.Equal("Wave 2/20", run.Screen(1)["PlayerStatusUI/Frame/Top/Wave"]);
         Assert.Equal(Shop(0), Shop(1));
