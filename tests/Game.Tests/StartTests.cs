@@ -17,7 +17,19 @@ public class StartTests
     }
 
     [Fact]
-    public void J2_J3_WaitStageShowsStatusIncomeEnemiesAndOpensTheShopAfterABeat()
+    public void J2_BattleSceneOpensItsUIsPlaysTheMusicAndStartsARun()
+    {
+        var run = PlayerRun.Start("wait 1.4;show;click KeepGridsUI/Frame/Keeps/Keep7;drag Board/P0 Board/P1;show");
+        Assert.True(run.Clean, run.Err);
+        Assert.Contains("sound: Kings Trailer", run.Out);
+        Assert.Equal("0", run.Screen(0)["KeepGridsUI/Frame/BattleGroundInfo/Count/Cur"]);
+        Assert.Contains("Wave 1/20", run.Screen(0)["PlayerStatusUI/Frame/Top/Wave"]);
+        // The eighth keep slot and the board's grids are there to take pointer commands.
+        Assert.DoesNotContain("not found", run.Out);
+    }
+
+    [Fact]
+    public void J3_WaitStageShowsStatusIncomeEnemiesAndOpensTheShopAfterABeat()
     {
         var run = PlayerRun.Start("wait 2;show;wait 1.5;show");
         Assert.True(run.Clean, run.Err);
