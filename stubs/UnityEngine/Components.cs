@@ -13,7 +13,6 @@ namespace UnityEngine.AI
         [NonSerialized] Vector3 m_destination;
 
         [field: NonSerialized] public bool isStopped { get; set; }
-        public Vector3 destination { get { return m_destination; } set { SetDestination(value); } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -150,7 +149,6 @@ namespace UnityEngine
 
         public void Play() { Sound(clip); }
         public void PlayOneShot(AudioClip clip) { Sound(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { Sound(clip); }
 
         void Sound(AudioClip c)
         {

@@ -17,8 +17,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
     }
 
     public class YieldInstruction { }
@@ -94,7 +92,6 @@ namespace UnityEngine
             DestroyQueued();
             SceneManagement.SceneManager.Tick();
             Input.EndFrame();
-            Time.time += Time.deltaTime;
         }
 
         static bool Runs(Behaviour b) { return !b.m_destroyed && b.enabled && b.gameObject.activeInHierarchy; }

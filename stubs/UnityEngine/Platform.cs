@@ -20,7 +20,6 @@ namespace UnityEngine
         // A fixed frame step: each Engine.Step is 1/30 s of game time.
         public static float deltaTime { get { return 1f / 30f; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
-        public static float time { get; internal set; }
     }
 
     public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13 }

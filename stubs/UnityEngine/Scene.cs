@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         internal string m_scene;
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
     }
 }
@@ -50,7 +49,6 @@ namespace UnityEngine.SceneManagement
                 s_loading.Remove(op);
                 LoadScene(op.m_scene);
                 op.progress = 1;
-                op.isDone = true;
             }
         }
     }

@@ -47,7 +47,6 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) { }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public Vector2 position { get; set; }
     }
 
     public interface IEventSystemHandler { }
