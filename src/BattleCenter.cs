@@ -72,6 +72,7 @@ public class BattleCenter : Singleton<BattleCenter>
         PlayerRoles.Clear();
         EnemyRoles.Clear();
         DyingRoles.Clear();
+        BattleMono.GetSystem<ProjectileSystem>().ClearProjectiles();
 
         GridCenter.Clear();
 

@@ -35,6 +35,15 @@ public class ProjectileSystem : Aspect, IStart, IUpdate
         }
     }
 
+    //清除飞行中的道具：重新开始时它们的目标已离场
+    public void ClearProjectiles()
+    {
+        foreach (PrjHandlerBase projectile in m_projectileList)
+        {
+            projectile.Clear();
+        }
+    }
+
     public PrjHandlerBase AddProjectile(ePrjType ePrj, string prjName, Vector3 pos, Quaternion rota)
     {
         PrjHandlerBase projectile = CreateProjectile(ePrj, prjName);

@@ -12,8 +12,7 @@ public class RangePrj : PrjHandlerBase
     {
         // 累计发射时间
         m_liftTime += Time.deltaTime;
-        // 目标已离场（模型回收进池，如战斗中重新开始）也算没有目标
-        if (Target == null || !Target.gameObject.activeInHierarchy)
+        if (Target == null)
         {
             Clear();
             return;
