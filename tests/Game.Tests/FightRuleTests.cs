@@ -30,12 +30,6 @@ public class FightRuleTests
             Engine.Step();
             Singleton<MsgManager>.Instance.AddObserver("BattleShowInfo", m => m_infos.Add(((Transform)m[1], m[2] as string ?? "")));
         }
-        // The last fight's roles fall first, so nothing in flight lands on a role taken off the board.
-        foreach (Role role in Center.PlayerRoles.Concat(Center.EnemyRoles).ToList())
-        {
-            role.OnDamage(null, 1e9f);
-        }
-        Engine.Run(1.5f);
         GameFixture.NewRun();
         GameDataManager.Instance.Save();
         Center.StartBattle();
