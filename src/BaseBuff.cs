@@ -102,6 +102,7 @@ public class BaseBuff
     {
         Config config = Singleton<GameCenter>.Instance.GetConfig("buff", id);
         BaseBuff buff = (BaseBuff)System.Activator.CreateInstance(System.Type.GetType(config.GetData("Class")));
+        buff.ID = id;
         buff.Config = config;
         return buff;
     }

@@ -30,6 +30,7 @@ namespace UnityEngine
     {
         static Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
         static readonly string[] s_audio = { ".wav", ".mp3", ".ogg", ".aif", ".aiff" };
+        static readonly string[] s_text = { ".txt", ".xml", ".json", ".csv", ".bytes", ".html", ".htm", ".yaml", ".fnt" };
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -41,8 +42,9 @@ namespace UnityEngine
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             string dir = Path.GetDirectoryName(file), stem = Path.GetFileName(file);
             Object asset = null;
-            if (File.Exists(file + ".txt") && type.IsAssignableFrom(typeof(TextAsset)))
-                asset = new TextAsset(File.ReadAllText(file + ".txt"));
+            string text = Array.Find(s_text, e => File.Exists(file + e));
+            if (text != null && type.IsAssignableFrom(typeof(TextAsset)))
+                asset = new TextAsset(File.ReadAllText(file + text));
             else if (File.Exists(file + ".prefab") && type.IsAssignableFrom(typeof(GameObject)))
                 asset = PrefabLoader.Load(File.ReadAllText(file + ".prefab"));
             else if (Directory.Exists(dir))

@@ -152,6 +152,8 @@ public class FightRuleTests
         Assert.Equal(60, r.GetProperty(PropertyType.Attack));
         r.AddBuff(BaseBuff.CreateBuff("Buff_Roar"));
         Assert.Equal(80, r.GetProperty(PropertyType.Attack));
+        // A buff is found by its id: the Shadow bond skips an enemy that already carries its debuff.
+        Assert.True(r.SkillGroup.ContainsBuff("Buff_Roar"));
         Engine.Run(6.1f);
         Assert.Equal(60, r.GetProperty(PropertyType.Attack));
     }
