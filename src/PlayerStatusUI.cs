@@ -120,7 +120,7 @@ public class PlayerStatusUI : UIBase
         {
             Singleton<BattleCenter>.Instance.BattleData.NeedShowAD = true;
         }
-        showADGroup.gameObject.SetActive(Singleton<BattleCenter>.Instance.BattleData.NeedShowAD);
+        ShowADGroup();
 
         waitImg.gameObject.SetActive(true);
         timeTxt.gameObject.SetActive(false);
@@ -167,9 +167,6 @@ public class PlayerStatusUI : UIBase
 
     public void ShowADGroup()
     {
-        if (Singleton<BattleCenter>.Instance.BattleData.NeedShowAD && !showADGroup.gameObject.activeInHierarchy)
-        {
-            showADGroup.gameObject.SetActive(true);
-        }
+        showADGroup.gameObject.SetActive(Singleton<BattleCenter>.Instance.BattleData.NeedShowAD);
     }
 }
