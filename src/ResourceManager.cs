@@ -1,13 +1,10 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 资源管理：经 Resources 读取资源，按路径缓存
+/// 资源管理：经 Resources 读取资源（Resources 自己按路径缓存）
 /// </summary>
 public class ResourceManager : Manager<ResourceManager>
 {
-    static Dictionary<string, Object> m_loaded = new Dictionary<string, Object>();
-
     public void InitializeManager(GameBase gameBase)
     {
         // 资源都在 Resources 下，不需要预先加载资源包
@@ -15,16 +12,7 @@ public class ResourceManager : Manager<ResourceManager>
 
     public static Object LoadPrefabSync(string path)
     {
-        if (!m_loaded.ContainsKey(path))
-        {
-            Object obj = Resources.Load(path);
-            if (obj == null)
-            {
-                return null;
-            }
-            m_loaded.Add(path, obj);
-        }
-        return m_loaded[path];
+        return Resources.Load(path);
     }
 
     //实例化一个预制体
@@ -33,9 +21,8 @@ public class ResourceManager : Manager<ResourceManager>
         return Object.Instantiate(LoadPrefabSync(path) as GameObject);
     }
 
-    //释放该路径持有的资源
+    //资源不在资源包里，没有要释放的
     public static void UnloadAssetBundle(string path, bool all)
     {
-        m_loaded.Remove(path);
     }
 }
