@@ -45,7 +45,7 @@ public abstract class ActionState
                 role.PropertyGroup.Target = null;
             }
         }
-        else
+        if (role.PropertyGroup.Target == null)
         {
             // With no target, only enemies inside WarnRange can qualify.
             role.PropertyGroup.TargetRange = role.GetProperty(PropertyType.WarnRange);

@@ -146,11 +146,11 @@ public class BaseSkill
                     List<Role> roles = Singleton<BattleCenter>.Instance.GetFriendRoles(Role.Camp);
                     for (int i = 0; i < roles.Count; i++)
                     {
-                        if (roles[i].CurrentState == eActionState.Dead)
+                        if (roles[i] == null)
                         {
                             continue;
                         }
-                        if (roles[i] == null)
+                        if (roles[i].CurrentState == eActionState.Dead)
                         {
                             continue;
                         }

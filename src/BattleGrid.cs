@@ -59,6 +59,7 @@ public class BattleGrid : BaseGrid {
                 ((Role)item1).CreatCard(this.Grid.transform.position, false);
             }
 
+            grid.OnItemExit();
             grid.OnItemInit(item1);
             OnItemInit(item);
         } else {

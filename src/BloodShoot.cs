@@ -8,6 +8,10 @@ public class BloodShoot : ActionSkill
         base.OnSkillActive();
         // The target is captured at cast and the hit goes to it.
         var target = Role.PropertyGroup.Target;
+        if (target == null)
+        {
+            return;
+        }
         var projectile = BattleMono.GetSystem<ProjectileSystem>().AddProjectile(ePrjType.RangePrj, Values[0],
             Role.Model.transform.position + new Vector3(0, 1, 0), Role.Model.transform.rotation) as RangePrj;
         projectile.Speed = 9;

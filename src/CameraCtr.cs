@@ -10,9 +10,9 @@ public class CameraCtr : MonoBehaviour
     {
         if (Node != null)
         {
-            // Moves a fixed fraction of the gap each frame, e.g. FollowLerp 5 with a 0.02 fixed
-            // step closes 10%.
-            transform.position = Vector3.Lerp(transform.position, Node.position, FollowLerp * Time.fixedDeltaTime);
+            // Closes FollowLerp x the frame time of the gap each frame, e.g. FollowLerp 5 at 30
+            // frames a second closes 1/6.
+            transform.position = Vector3.Lerp(transform.position, Node.position, FollowLerp * Time.deltaTime);
         }
     }
 

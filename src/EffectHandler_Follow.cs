@@ -26,5 +26,6 @@ public class EffectHandler_Follow : EffectHandler
             return;
         }
         transform.position = Node.position + Padding;
+        base.OnUpdate();
     }
 }

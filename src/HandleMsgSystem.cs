@@ -18,6 +18,8 @@ public class HandleMsgSystem : Aspect, IStart, IDestroy
     }
     public void OnDestroy()
     {
+        Ads.OnAdsFinished = null;
+        Ads.OnAdsLoaded = null;
         Singleton<MsgManager>.Instance.RemoveObserver("ShowRoleDetail", ObserverShowRoleDetail);
         Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterAttack", ObserverShowFightStart);
         Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterWait", ObserverShowTurnStart);
@@ -86,6 +88,9 @@ public class HandleMsgSystem : Aspect, IStart, IDestroy
                         UIManager.GetUI<PlayerStatusUI>().SetUpPadding(85f);
                     }
                 }
+                break;
+            case Ads.AdsType.rewardVideo:
+                IsRewardLoaded = true;
                 break;
         }
     }

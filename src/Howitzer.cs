@@ -8,6 +8,10 @@ public class Howitzer : ActionSkill
     {
         base.OnSkillActive();
         Role target = Role.PropertyGroup.Target;
+        if (target == null)
+        {
+            return;
+        }
         var pro = (RangePrj)BattleMono.GetSystem<ProjectileSystem>().AddProjectile(ePrjType.RangePrj, Values[0], Role.Model.transform);
         pro.Target = target.Model.transform;
         pro.Projectile.localRotation = Role.Model.transform.localRotation * Quaternion.Euler(-45f, 0, 0);
@@ -21,8 +25,8 @@ public class Howitzer : ActionSkill
             {
                 if (t.CurrentState != eActionState.Dead && (t.Model.transform.position - target.Model.transform.position).magnitude <= range)
                     t.OnDamage(Role, dmg);
-                BattleMono.GetSystem<EffectSystem>().NewEffect(Config.GetData("HitVFX"), target.Model.transform.position, target.Model.transform.rotation);
             }
+            BattleMono.GetSystem<EffectSystem>().NewEffect(Config.GetData("HitVFX"), target.Model.transform.position, target.Model.transform.rotation);
             HitVoice();
         };
     }

@@ -27,6 +27,7 @@ public class ProjectileSystem : Aspect, IStart, IUpdate
                 PoolManager.Enqueue(projectile.Projectile.GetComponent<Poolable>());
                 m_projectileList[i] = m_projectileList[m_projectileList.Count - 1];
                 m_projectileList.RemoveAt(m_projectileList.Count - 1);
+                i--;
             }
             else
             {

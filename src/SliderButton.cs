@@ -30,8 +30,8 @@ public class SliderButton : MonoBehaviour
     }
 
     /// <summary>
-    /// The state flips and the callback fires only when the 0.1s move completes, so IsOn keeps the
-    /// old value during the tween.
+    /// The state takes the side the handle moved to and the callback fires only when the 0.1s move
+    /// completes, so IsOn keeps the old value during the tween.
     /// </summary>
     public void OnClickHandler()
     {
@@ -40,7 +40,7 @@ public class SliderButton : MonoBehaviour
             handler.transform.DOLocalMove(leftPos.localPosition, 0.1f).onComplete = 
                 () =>
                 {
-                    m_isOn = !m_isOn;
+                    m_isOn = false;
                     onValueChanged?.Invoke(m_isOn);
                 };
             closeImg.gameObject.SetActive(true);
@@ -54,7 +54,7 @@ public class SliderButton : MonoBehaviour
             handler.transform.DOLocalMove(rightPos.localPosition, 0.1f).onComplete =
                 () =>
                 {
-                    m_isOn = !m_isOn;
+                    m_isOn = true;
                     onValueChanged?.Invoke(m_isOn);
                 };
             closeImg.color = new Color(1, 1, 1, 1);

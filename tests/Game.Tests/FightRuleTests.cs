@@ -269,6 +269,17 @@ public class FightRuleTests
     }
 
     [Fact]
+    public void AShotCastWithNoTargetLeftIsNotFired()
+    {
+        var (p, e) = Fight(new[] { "Archer_1", "Gunner_1" }, new[] { "Knight_1" });
+        foreach (Role role in p)
+        {
+            role.PropertyGroup.Target = null;
+            Assert.Null(Record.Exception(() => role.SkillGroup.Power.OnSkillActive()));
+        }
+    }
+
+    [Fact]
     public void AStunnedCastGoesOffOnceWhenCastAgain()
     {
         var (p, e) = Cast(new[] { "Knight_1" }, new[] { "Knight_1" }, 0.1f);

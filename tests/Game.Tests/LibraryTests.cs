@@ -322,7 +322,7 @@ public class LibraryTests
         }
         SfffffRoleTrigger body = Trigger("Body", SfffffRoleTrigger.TriggerType.body, 0), sight = Trigger("Sight", SfffffRoleTrigger.TriggerType.sight, 5);
         Engine.Step();
-        Assert.Equal(1f, follower.transform.position.x, 3);
+        Assert.Equal(10f * 5 / 30, follower.transform.position.x, 3);
         Assert.Empty(met);
         sight.transform.position = body.transform.position;
         Input.PressKey(KeyCode.M);
@@ -338,21 +338,27 @@ public class LibraryTests
         Assert.True((nav.transform.position - nav.target.position).magnitude < 1);
         Assert.Equal(pulled + 8f * 3, pull.transform.position.x, 1);
 
-        // An effect ends after its Life (0.5 s at 30 frames a second); one without a Life stays.
+        // An effect ends after its Life (0.5 s at 30 frames a second), a following one too while
+        // its role lives; one without a Life stays.
         var effect = New("Effect").AddComponent<EffectHandler>();
         New("Particles").AddComponent<ParticleSystem>().transform.SetParent(effect.transform);
         effect.Life = 0.5f;
         var lasting = New("Lasting").AddComponent<EffectHandler>();
+        var following = New("Following").AddComponent<EffectHandler_Follow>();
+        (following.Node, following.Life) = (New("Role").transform, 0.5f);
         effect.Setup();
         lasting.Setup();
+        following.Setup();
         int frames = 0;
         while (!effect.IsRemoved && frames < 100)
         {
             effect.OnUpdate();
             lasting.OnUpdate();
+            following.OnUpdate();
             frames++;
         }
         Assert.InRange(frames, 15, 16);
+        Assert.True(following.IsRemoved);
         Assert.False(lasting.IsRemoved);
 
         made.ForEach(UnityEngine.Object.Destroy);
