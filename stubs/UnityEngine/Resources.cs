@@ -149,7 +149,7 @@ namespace UnityEngine
         }
     }
 
-    // Prefab files: JSON, one node a GameObject (see the project's STANDIN.md).
+    // Prefab files: JSON, one node a GameObject.
     static class PrefabLoader
     {
         static Dictionary<string, Type> s_types = new Dictionary<string, Type>();

@@ -2,13 +2,13 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>J10 to J13 through the start, each on a run set up by a save.</summary>
+/// <summary>The fight, its skills, the round end and the result screen through the start, each on a run set up by a save.</summary>
 public class FightStartTests
 {
     const string Fight = "wait 2;click PlayerStatusUI/Frame/StartFightBtn;";
 
     [Fact]
-    public void J10_RolesPastTheCapGoToTheBenchOrAreSoldThenBothSidesFightOnTheClock()
+    public void RolesPastTheCapGoToTheBenchOrAreSoldThenBothSidesFightOnTheClock()
     {
         // Level 2: of three board roles the first goes to the bench.
         var run = PlayerRun.Start(Fight + "wait 0.1;show;wait 3.2;show;wait 30", PlayerRun.Save(wave: 10, level: 2, exp: 1, board: "0=Gunner_1,1=Knight_3,2=Archer_3"));
@@ -34,7 +34,7 @@ public class FightStartTests
     }
 
     [Fact]
-    public void J11_APriestAgainstAKnightHealsWhenItsPowerIsFullAndTheKnightStrikes()
+    public void APriestAgainstAKnightHealsWhenItsPowerIsFullAndTheKnightStrikes()
     {
         var run = PlayerRun.Start(Fight + "wait 30", PlayerRun.Save(wave: 1, level: 10, exp: 200, board: "0=Priest_1"));
         Assert.True(run.Clean, run.Err);
@@ -46,7 +46,7 @@ public class FightStartTests
     }
 
     [Fact]
-    public void J12_ALostRoundCostsTheSurvivorsStarsShowsTheResultThenTheNextTurn()
+    public void ALostRoundCostsTheSurvivorsStarsShowsTheResultThenTheNextTurn()
     {
         var run = PlayerRun.Start(Fight + string.Concat(Enumerable.Repeat("wait 0.5;show;", 16)) + "wait 3;show", PlayerRun.Save(wave: 10, level: 10, exp: 200, board: "0=Archer_1"));
         Assert.True(run.Clean, run.Err);
@@ -64,7 +64,7 @@ public class FightStartTests
     }
 
     [Fact]
-    public void J13_GameOverRestartsAFreshRunAndPassingTheLastWaveContinuesFiveMore()
+    public void GameOverRestartsAFreshRunAndPassingTheLastWaveContinuesFiveMore()
     {
         var run = PlayerRun.Start(Fight + "wait 12;show;click BattleResultUI/Frame/Lose/RestartBtn;wait 2;show", PlayerRun.Save(wave: 10, hp: 1, level: 10, exp: 200, board: "0=Archer_1"));
         Assert.True(run.Clean, run.Err);

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J17 to J20 in process: language calls, config calls, library pieces and scene components.</summary>
+/// <summary>In process: language calls, config calls, library pieces and scene components.</summary>
 [Collection("Game")]
 public class LibraryTests
 {
@@ -31,7 +31,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J17_SetLanguageTypeSwitchesTextsAMissingIdShowsItselfAndBinderLabelsTakeTheirText()
+    public void SetLanguageTypeSwitchesTextsAMissingIdShowsItselfAndBinderLabelsTakeTheirText()
     {
         try
         {
@@ -53,7 +53,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J18_TableCallsOnATableOfOurOwn()
+    public void TableCallsOnATableOfOurOwn()
     {
         // Config/t7.txt: a title line, field names, a row with quotes, a row of two cells, a blank row.
         CfgData<Config> table = Center.GetConfigTable("t7");
@@ -86,7 +86,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J18_XmlTablesTakeEachChildOfRootAsARowKeyedById()
+    public void XmlTablesTakeEachChildOfRootAsARowKeyedById()
     {
         foreach (CfgData<Config> table in new[] { ConfigLoader.LoadConfigData("Config/t7x"), ConfigLoader.LoadConfig(Resources.Load("Config/t7x")) })
         {
@@ -100,8 +100,9 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J18_AnEmptyNameOrAMissingTableIsLoggedAndGivesAnEmptyTable()
+    public void AnEmptyNameOrAMissingTableIsLoggedAndGivesAnEmptyTable()
     {
+        Center.GetConfigTable("t7"); // HasConfig reads a table loaded before
         CfgData<Config> empty = null, missing = null;
         string log = ErrorsOf(() =>
         {
@@ -124,7 +125,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J19_SerializableDictionaryRoundTripsThroughXmlAndLeavesTheReaderAfterIt()
+    public void SerializableDictionaryRoundTripsThroughXmlAndLeavesTheReaderAfterIt()
     {
         var serializer = new XmlSerializer(typeof(Holder));
         foreach (var map in new[] { new SerializableDictionary<string, int> { { "a", 1 }, { "b", 2 } }, new SerializableDictionary<string, int>() })
@@ -138,7 +139,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J19_PoolManagerReusesUpToItsLimitAndMsgManagerDispatchesToCurrentObservers()
+    public void PoolManagerReusesUpToItsLimitAndMsgManagerDispatchesToCurrentObservers()
     {
         GameObject prefab = (GameObject)Resources.Load("Prefab/VFX/VFX_Hit");
         Assert.True(PoolManager.AddEntry("t7", prefab, 1, 2));
@@ -177,7 +178,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J19_UiPiecesDoTheirJobsAsTheGameSetsThemUp()
+    public void UiPiecesDoTheirJobsAsTheGameSetsThemUp()
     {
         Assert.Equal("Icon_Knight", AtlasManager.GetSprite("Icon_Knight").name);
 
@@ -234,7 +235,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J19_SettingsSliderButtonsFlipAfterTheirMoveAndTheBackdropFadesAndClosesTheUi()
+    public void SettingsSliderButtonsFlipAfterTheirMoveAndTheBackdropFadesAndClosesTheUi()
     {
         var audio = Singleton<AudioManager>.Instance;
         var ui = UIManager.OpenUI<SettingUI>();
@@ -260,7 +261,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J20_SceneComponentsDoTheirJobsUnderTheEngine()
+    public void SceneComponentsDoTheirJobsUnderTheEngine()
     {
         var made = new List<GameObject>();
         GameObject New(string name, Vector3 position = default(Vector3))

@@ -3,14 +3,14 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>J14 to J17 through the start: save and resume, settings, the reward ad, the system language.</summary>
+/// <summary>Through the start: save and resume, settings, the reward ad, the system language.</summary>
 public class SaveSettingsTests
 {
     const string Settings = "click PlayerStatusUI/Frame/Top/SettingBtn;";
     const string AdLabel = "PlayerStatusUI/Frame/AdBtn/Label";
 
     [Fact]
-    public void J14_ARoundPlayedThenQuitResumesWithTheSameStatusShopBenchAndBoard()
+    public void ARoundPlayedThenQuitResumesWithTheSameStatusShopBenchAndBoard()
     {
         // Two one-gold roles from the opening shop: the first to the board, the second stays on the bench.
         var live = PlayerRun.Start("wait 3.5;click ShopUI/Frame/Items/Item0/Buy;wait 1;drag KeepGridsUI/Frame/Keeps/Keep0 Board/P2;" +
@@ -26,7 +26,7 @@ public class SaveSettingsTests
     }
 
     [Fact]
-    public void J15_MutedMusicAndSoundStayMutedAfterARestartOfTheProgramAndRestartBeginsAFreshRun()
+    public void MutedMusicAndSoundStayMutedAfterARestartOfTheProgramAndRestartBeginsAFreshRun()
     {
         string data = PlayerRun.Save(wave: 4, hp: 12, board: "2=Knight_1", bench: "0=Archer_1");
         var first = PlayerRun.Start("wait 3.5;" + Settings + "click SettingUI/Frame/Music/Handler;click SettingUI/Frame/Sound/Handler;" +
@@ -49,7 +49,7 @@ public class SaveSettingsTests
     }
 
     [Fact]
-    public void J15_RestartInTheMiddleOfAFightDropsTheShotsInFlightAndBeginsAFreshRun()
+    public void RestartInTheMiddleOfAFightDropsTheShotsInFlightAndBeginsAFreshRun()
     {
         var run = PlayerRun.Start("wait 3;click PlayerStatusUI/Frame/StartFightBtn;wait 1.7;" + Settings + "click SettingUI/Frame/RestartBtn;wait 3;show",
             PlayerRun.Save(wave: 10, level: 10, exp: 200, board: "0=Archer_1,1=Gunner_1,2=Ninja_1,3=Priest_1"));
@@ -59,7 +59,7 @@ public class SaveSettingsTests
     }
 
     [Fact]
-    public void J16_TheFourthWaveOffersTheAdWhichGivesThreeToFiveGoldOnce()
+    public void TheFourthWaveOffersTheAdWhichGivesThreeToFiveGoldOnce()
     {
         var run = PlayerRun.Start("wait 3.5;show;click PlayerStatusUI/Frame/AdBtn;show;click PlayerStatusUI/Frame/AdBtn;show", PlayerRun.Save(wave: 4, hp: 12, board: "2=Knight_1", bench: "0=Archer_1"));
         Assert.True(run.Clean, run.Err);
@@ -72,7 +72,7 @@ public class SaveSettingsTests
     }
 
     [Fact]
-    public void J17_TextsFollowTheSystemLanguage()
+    public void TextsFollowTheSystemLanguage()
     {
         var zh = PlayerRun.Start("wait 3.5;show", null, "zh_CN.UTF-8");
         var en = PlayerRun.Start("wait 3.5;show", null, "en_US.UTF-8");

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4 to J9 through the start, on a run set up by a save.</summary>
+/// <summary>Shop, exp, placing, merging, selling and the role detail through the start, on a run set up by a save.</summary>
 public class ShopBoardTests
 {
     const string Keeps = "KeepGridsUI/Frame/Keeps/Keep";
@@ -20,7 +20,7 @@ public class ShopBoardTests
     }
 
     [Fact]
-    public void J4_ShopBuysIntoTheFirstFreeSlotRefusesShortGoldAndAFullBenchAndRefreshesForTwo()
+    public void ShopBuysIntoTheFirstFreeSlotRefusesShortGoldAndAFullBenchAndRefreshesForTwo()
     {
         // 6 gold + 1 income; bench slots 2 and 7 free.
         string data = PlayerRun.Save(gold: 6, level: 3, exp: 3, locked: true, shops: "0=Gunner_1,1=Demon_1,2=Archer_1,3=Archer_1,4=Priest_1", bench: "0=Knight_1,1=Knight_1,3=Ninja_1,4=Ninja_1,5=Priest_1,6=Priest_1");
@@ -47,7 +47,7 @@ public class ShopBoardTests
     }
 
     [Fact]
-    public void J5_ExpButtonBuysFiveExpAndStopsAtLevelTen()
+    public void ExpButtonBuysFiveExpAndStopsAtLevelTen()
     {
         // Level 9 at 120 exp (+1): leaving it needs 129.
         var run = Run("show;click KeepGridsUI/Frame/ExpBtn;show;click KeepGridsUI/Frame/ExpBtn;show;click KeepGridsUI/Frame/ExpBtn;show",
@@ -66,7 +66,7 @@ public class ShopBoardTests
     }
 
     [Fact]
-    public void J6_DragSwapsTwoBoardRolesAndABenchCardWithABoardRole()
+    public void DragSwapsTwoBoardRolesAndABenchCardWithABoardRole()
     {
         var run = Run($"drag Board/P0 Board/P1;wait 0.5;show;drag {Keeps}0 Board/P0;show;wait 1;show;click {Keeps}0;show",
             PlayerRun.Save(gold: 5, level: 3, exp: 3, locked: true, shops: "", board: "0=Knight_1,1=Archer_1", bench: "0=Ninja_1"));
@@ -81,7 +81,7 @@ public class ShopBoardTests
     }
 
     [Fact]
-    public void J7_ThreeOfARoleMergeOnTheBoardAndOnTheBench()
+    public void ThreeOfARoleMergeOnTheBoardAndOnTheBench()
     {
         var run = Run($"drag {Keeps}4 Board/P2;wait 1;click Board/P2;show;click ShopUI/Frame/Items/Item0/Buy;wait 1;click RoleDetailUI/Frame/CloseBtn;click {Keeps}3;show;click {Keeps}0;show",
             PlayerRun.Save(gold: 5, level: 5, exp: 9, locked: true, shops: "0=Archer_1", board: "0=Knight_1,1=Knight_1", bench: "0=Archer_1,3=Archer_1,4=Knight_1"));
@@ -103,7 +103,7 @@ public class ShopBoardTests
     }
 
     [Fact]
-    public void J8_SellingFromBoardAndBenchRefundsByLevelAndRarity()
+    public void SellingFromBoardAndBenchRefundsByLevelAndRarity()
     {
         // 10 gold + 2 income.
         var run = Run($"drag Board/P0 {Sell};wait 1;show;drag {Keeps}0 {Sell};wait 1;drag {Keeps}1 {Sell};wait 1;click {Keeps}1;show",
@@ -116,7 +116,7 @@ public class ShopBoardTests
     }
 
     [Fact]
-    public void J9_DetailOpensFromShopBoardAndBenchAndSkillSlotsShowOrHide()
+    public void DetailOpensFromShopBoardAndBenchAndSkillSlotsShowOrHide()
     {
         string skills = Detail + "Skills/Skill";
         var run = Run($"click ShopUI/Frame/Items/Item0/Head;show;click {skills}1;show;click {skills}1;wait 0.3;show;click {skills}2;show;"
@@ -147,7 +147,7 @@ public class ShopBoardTests
     }
 }
 
-/// <summary>The rules J4 to J8 rest on, in process.</summary>
+/// <summary>The rules the shop and the board rest on, in process.</summary>
 [Collection("Game")]
 public class ShopBoardRuleTests
 {

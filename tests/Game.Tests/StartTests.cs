@@ -1,11 +1,11 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>J1 to J3 through the start.</summary>
+/// <summary>Loading, the battle scene and the wait stage through the start.</summary>
 public class StartTests
 {
     [Fact]
-    public void J1_LoadShowsTheBarFillingThenOpensTheBattleScene()
+    public void LoadShowsTheBarFillingThenOpensTheBattleScene()
     {
         var run = PlayerRun.Start("wait 0.1;show;wait 1.1;show;wait 0.5;show");
         Assert.True(run.Clean, run.Err);
@@ -17,7 +17,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J2_BattleSceneOpensItsUIsPlaysTheMusicAndStartsARun()
+    public void BattleSceneOpensItsUIsPlaysTheMusicAndStartsARun()
     {
         var run = PlayerRun.Start("wait 1.4;show;click KeepGridsUI/Frame/Keeps/Keep7;drag Board/P0 Board/P1;show");
         Assert.True(run.Clean, run.Err);
@@ -29,7 +29,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J3_WaitStageShowsStatusIncomeEnemiesAndOpensTheShopAfterABeat()
+    public void WaitStageShowsStatusIncomeEnemiesAndOpensTheShopAfterABeat()
     {
         var run = PlayerRun.Start("wait 2;show;wait 1.5;show");
         Assert.True(run.Clean, run.Err);
