@@ -312,16 +312,16 @@ public class LibraryTests
 
         // Two role triggers: each reports its own and the other's kind when they meet; M drops the first test item.
         var met = new List<string>();
-        SfffffRoleTrigger Trigger(string name, SfffffRoleTrigger.TriggerType type, float x)
+        TestRoleTrigger Trigger(string name, TestRoleTrigger.TriggerType type, float x)
         {
             GameObject go = New(name, new Vector3(x, 0, 50));
             go.AddComponent<SphereCollider>().isTrigger = true;
-            var t = go.AddComponent<SfffffRoleTrigger>();
+            var t = go.AddComponent<TestRoleTrigger>();
             t.triggerType = type;
             t.DelMessage = data => met.Add(data[0] + ">" + data[1]);
             return t;
         }
-        SfffffRoleTrigger body = Trigger("Body", SfffffRoleTrigger.TriggerType.body, 0), sight = Trigger("Sight", SfffffRoleTrigger.TriggerType.sight, 5);
+        TestRoleTrigger body = Trigger("Body", TestRoleTrigger.TriggerType.body, 0), sight = Trigger("Sight", TestRoleTrigger.TriggerType.sight, 5);
         Engine.Step();
         Assert.Equal(10f * 5 / 30, follower.transform.position.x, 3);
         Assert.Empty(met);
@@ -329,7 +329,7 @@ public class LibraryTests
         Input.PressKey(KeyCode.M);
         Engine.Step();
         Assert.Equal(new[] { "body>sight", "sight>body" }, met.OrderBy(m => m));
-        Assert.Equal(new[] { 2, 3 }, body.ttt.Select(t => t.Count));
+        Assert.Equal(new[] { 2, 3 }, body.tests.Select(t => t.Count));
         Assert.Equal(new Vector3(1, 2, 0), model.test1);
 
         float pulled = pull.transform.position.x;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 角色触发器
 /// </summary>
-public class SfffffRoleTrigger : MonoBehaviour
+public class TestRoleTrigger : MonoBehaviour
 {
     public MsgHandler DelMessage;
 
@@ -23,13 +23,13 @@ public class SfffffRoleTrigger : MonoBehaviour
     public Role role;
 
 
-    public List<TestU> ttt;
+    public List<TestU> tests;
     //新版本OnTrigger
     private void OnTriggerEnter(Collider other)
     {
         Debug.Log("触发器有效:" + name + "谁触发了我：" + other.name);
 
-        var t = other.GetComponent<SfffffRoleTrigger>();
+        var t = other.GetComponent<TestRoleTrigger>();
 
         if (t == null)
         {
@@ -44,7 +44,7 @@ public class SfffffRoleTrigger : MonoBehaviour
         var t2 = new TestU(2, this);
         var t3 = new TestU(3, this);
 
-        ttt = new List<TestU>()
+        tests = new List<TestU>()
         {
             t1,t2,t3
         };
@@ -53,7 +53,7 @@ public class SfffffRoleTrigger : MonoBehaviour
 
     private void Update()
     {
-        foreach (var t in new List<TestU>(ttt))
+        foreach (var t in new List<TestU>(tests))
         {
             t.Update();
         }
@@ -63,9 +63,9 @@ public class SfffffRoleTrigger : MonoBehaviour
 public class TestU
 {
     public int Count;
-    public SfffffRoleTrigger RoleTrigger;
+    public TestRoleTrigger RoleTrigger;
 
-    public TestU(int count, SfffffRoleTrigger roleTrigger)
+    public TestU(int count, TestRoleTrigger roleTrigger)
     {
         Count = count;
         RoleTrigger = roleTrigger;
@@ -77,7 +77,7 @@ public class TestU
         {
             if (Count == 1)
             {
-                RoleTrigger.ttt.Remove(this);
+                RoleTrigger.tests.Remove(this);
 
                 Debug.Log("删除成功");
             }
