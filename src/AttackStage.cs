@@ -43,10 +43,10 @@ public class AttackStage : BattleStage
             }
         }
         time = 45;
-        Singleton<MsgManager>.Instance.SendMessage("RefreshBattleAttackTime", time);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_BATTLE_ATTACK_TIME, time);
         UIManager.CloseUI<RoleDetailUI>();
         UIManager.CloseUI<ShopUI>();
-        Singleton<MsgManager>.Instance.SendMessage("BattleStateEnterAttack");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_STATE_ENTER_ATTACK);
 
         timeC = 0;
         stageTime = 0;
@@ -81,7 +81,7 @@ public class AttackStage : BattleStage
         {
             timeC -= 1;
             time -= 1;
-            Singleton<MsgManager>.Instance.SendMessage("RefreshBattleAttackTime", time);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_BATTLE_ATTACK_TIME, time);
             if (time <= 0)
             {
                 Singleton<BattleCenter>.Instance.ChangeBattleStage(eBattleStage.Result);

@@ -132,7 +132,7 @@ public class AudioManager : Manager<AudioManager> {
         Singleton<MsgManager>.Instance.AddObserver("获得金币", (msg) => { PlayOnceSingle("UI_GetCoin", 0.2f); });
         Singleton<MsgManager>.Instance.AddObserver("获得经验", (msg) => { PlayOnce("UI_GetExp"); });
         Singleton<MsgManager>.Instance.AddObserver("行为阻挡", (msg) => { PlayOnce("UI_Refused"); });
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterAttack", (msg) => { PlayOnce("Battle_Start"); });
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, (msg) => { PlayOnce("Battle_Start"); });
     }
 
     

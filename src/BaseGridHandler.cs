@@ -47,7 +47,7 @@ public class BaseGridHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         m_dragTime = 0;
         m_isDragging = true;
         m_lastGridHandler = null;
-        Singleton<MsgManager>.Instance.SendMessage("BattleShowGrid", Grid.Item);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_GRID, Grid.Item);
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ public class BaseGridHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, I
                 {
                     handler.Grid.OnGridEnter(Grid);
                 }
-                Singleton<MsgManager>.Instance.SendMessage("BattleHideGrid");
+                Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_HIDE_GRID);
                 Singleton<MsgManager>.Instance.SendMessage("清空检查格子");
                 m_isDragging = false;
                 m_lastGridHandler = null;

@@ -139,7 +139,7 @@ public class BattleCenter : Singleton<BattleCenter>
         CurrentStage = eBattleStage.Wait;
         ChangeBattleStage(eBattleStage.Wait);
 
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerHP");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_HP);
     }
 
     public void ChangeBattleStage(eBattleStage stage)
@@ -237,7 +237,7 @@ public class BattleCenter : Singleton<BattleCenter>
             {
                 BattleData.Hp = 0;
             }
-            Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerHP");
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_HP);
 
             foreach (Role role in EnemyRoles)
             {
@@ -367,7 +367,7 @@ public class BattleCenter : Singleton<BattleCenter>
             var id = list[UnityEngine.Random.Range(0, list.Count)];
             BattleData.Shops[i] = id;
 
-            Singleton<MsgManager>.Instance.SendMessage("RefreshShopItem", i);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_SHOP_ITEM, i);
         }
 
         // The next seed comes from the state after rolling, so each refresh differs but can still
@@ -436,7 +436,7 @@ public class BattleCenter : Singleton<BattleCenter>
 
                 // Null marks the shop slot as sold.
                 BattleData.Shops[count] = null;
-                Singleton<MsgManager>.Instance.SendMessage("RefreshShopItem", count);
+                Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_SHOP_ITEM, count);
 
                 buy = true;
                 break;
@@ -469,7 +469,7 @@ public class BattleCenter : Singleton<BattleCenter>
 
     public void SellGrid(Role role)
     {
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerTeamCount");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_TEAMCOUNT);
         if (role.Card != null)
         {
             UnityEngine.Object.Destroy(role.Card);
@@ -500,10 +500,10 @@ public class BattleCenter : Singleton<BattleCenter>
         }
         if (BattleData.Level > prelevel)
         {
-            Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerTeamCount");
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_TEAMCOUNT);
         }
         Singleton<MsgManager>.Instance.SendMessage("获得经验", count);
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerExp");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_EXP);
     }
 
     public void AddCoin(int count)
@@ -516,7 +516,7 @@ public class BattleCenter : Singleton<BattleCenter>
             BattleData.Gold = 100;
         }
 
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerCoin");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_COIN);
         Singleton<MsgManager>.Instance.SendMessage("获得金币", count);
     }
 
@@ -527,7 +527,7 @@ public class BattleCenter : Singleton<BattleCenter>
         {
             BattleData.Gold -= count;
             Singleton<MsgManager>.Instance.SendMessage("消耗金币", count);
-            Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerCoin");
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_COIN);
             return true;
         }
         UIManager.ShowTip(TextManager.GetText("UI_NoGold"));

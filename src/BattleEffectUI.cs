@@ -14,21 +14,21 @@ public class BattleEffectUI : UIBase
     public override void OnOpen()
     {
         base.OnOpen();
-        Singleton<MsgManager>.Instance.AddObserver("BattleShowArrow", ObserverShowArrow);
-        Singleton<MsgManager>.Instance.AddObserver("BattleHideArrow", ObserverHideArrow);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_SHOW_ARROW, ObserverShowArrow);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_HIDE_ARROW, ObserverHideArrow);
 
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterAttack", ObserverStopDrag);
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterWait", ObserverStopDrag);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverStopDrag);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverStopDrag);
     }
 
     public override void OnClose()
     {
         base.OnClose();
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleShowArrow", ObserverShowArrow);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleHideArrow", ObserverHideArrow);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_SHOW_ARROW, ObserverShowArrow);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_HIDE_ARROW, ObserverHideArrow);
 
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterAttack", ObserverStopDrag);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterWait", ObserverStopDrag);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverStopDrag);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverStopDrag);
     }
 
     private void Update()
@@ -135,7 +135,7 @@ public class BattleEffectUI : UIBase
         {
             m_arrow.gameObject.SetActive(false);
 
-            Singleton<MsgManager>.Instance.SendMessage("BattleHideGrid");
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_HIDE_GRID);
             Singleton<MsgManager>.Instance.SendMessage("清空检查格子");
         }
     }

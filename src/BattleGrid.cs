@@ -12,8 +12,8 @@ public class BattleGrid : BaseGrid {
 
         // Node 0 follows the battle show/hide messages. Node 1 is the check highlight that
         // "清空检查格子" hides.
-        Singleton<MsgManager>.Instance.AddObserver("BattleShowGrid", msg => { g.GetNode(0).gameObject.SetActive(true); });
-        Singleton<MsgManager>.Instance.AddObserver("BattleHideGrid", msg => { g.GetNode(0).gameObject.SetActive(false); });
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_SHOW_GRID, msg => { g.GetNode(0).gameObject.SetActive(true); });
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_HIDE_GRID, msg => { g.GetNode(0).gameObject.SetActive(false); });
 
         Singleton<MsgManager>.Instance.AddObserver("清空检查格子", msg => { g.GetNode(1).gameObject.SetActive(false); });
     }
@@ -31,7 +31,7 @@ public class BattleGrid : BaseGrid {
         // A role that still has a card gets its model only after the card has moved onto this
         // grid; otherwise the model is built at once.
         if(role.Card != null) {
-            Singleton<MsgManager>.Instance.SendMessage("MoveRoleCardToGrid", role.Card.transform, this, (Action)InitRoleModel);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.MOVE_ROLE_CARD_TO_GRID, role.Card.transform, this, (Action)InitRoleModel);
         } else {
             InitRoleModel();
         }
@@ -41,7 +41,7 @@ public class BattleGrid : BaseGrid {
         base.OnGridClick();
         if(Item!=null) {
             Role role = (Role)Item;
-            Singleton<MsgManager>.Instance.SendMessage("ShowRoleDetail", role);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.SHOW_ROLE_DETAIL, role);
         }
     }
 
@@ -85,14 +85,14 @@ public class BattleGrid : BaseGrid {
         role.OnDestory?.Invoke();
         int index = Singleton<BattleCenter>.Instance.GridCenter.PlayerGrids.IndexOf(this);
         Singleton<BattleCenter>.Instance.BattleData.PlayerRoles[index] = null;
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerTeamCount");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_TEAMCOUNT);
     }
 
     //初始化role模型
     void InitRoleModel() {
         Role role = (Role)Item;
         role.InitModel(Grid.transform.position + FixedPos, Grid.transform.rotation);
-        Singleton<MsgManager>.Instance.SendMessage("BattleShowInfo", InfoType.PlayerLifeBar, role.Model.transform, role);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_INFO, InfoType.PlayerLifeBar, role.Model.transform, role);
         role.Camp = eCamp.Player;
         if(!Singleton<BattleCenter>.Instance.PlayerRoles.Contains(role)) {
             Singleton<BattleCenter>.Instance.PlayerRoles.Add(role);
@@ -155,7 +155,7 @@ public class BattleGrid : BaseGrid {
         role.CanReap = false;
         role.PropertyGroup.ResetPropertys();
         role.PropertyGroup.ResetDynamicPropertys();
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerTeamCount");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_TEAMCOUNT);
     }
 
     /// <summary>

@@ -21,20 +21,20 @@ public class BattleGroundInfo : MonoBehaviour
         // Fill the counter before any message arrives. The message is unused, so null is accepted.
         ObserverRefreshTeamCount(null);
         // The team counter is shown only from the wait state until the attack state begins.
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterWait", ObserverEnterWaitState);
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterAttack", ObserverQuitWaitState);
-        Singleton<MsgManager>.Instance.AddObserver("RefreshPlayerTeamCount", ObserverRefreshTeamCount);
-        Singleton<MsgManager>.Instance.AddObserver("BattleShowGrid", ObserverShowGrid);
-        Singleton<MsgManager>.Instance.AddObserver("BattleHideGrid", ObserverHideGrid);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverEnterWaitState);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverQuitWaitState);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_PLAYER_TEAMCOUNT, ObserverRefreshTeamCount);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_SHOW_GRID, ObserverShowGrid);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_HIDE_GRID, ObserverHideGrid);
     }
 
     private void OnDestroy()
     {
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterWait", ObserverEnterWaitState);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterAttack", ObserverQuitWaitState);
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshPlayerTeamCount", ObserverRefreshTeamCount);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleShowGrid", ObserverShowGrid);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleHideGrid", ObserverHideGrid);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverEnterWaitState);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverQuitWaitState);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_PLAYER_TEAMCOUNT, ObserverRefreshTeamCount);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_SHOW_GRID, ObserverShowGrid);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_HIDE_GRID, ObserverHideGrid);
     }
 
     private void ObserverEnterWaitState(object[] msg)

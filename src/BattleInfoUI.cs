@@ -12,13 +12,13 @@ public class BattleInfoUI : UIBase
     {
         base.OnOpen();
         RegisterPools();
-        Singleton<MsgManager>.Instance.AddObserver("BattleShowInfo", ObserverShowInfo);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_SHOW_INFO, ObserverShowInfo);
     }
     public override void OnClose()
     {
         base.OnClose();
         UnregisterPools();
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleShowInfo", ObserverShowInfo);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_SHOW_INFO, ObserverShowInfo);
     }
 
     private void Update()

@@ -21,7 +21,7 @@ public class EnemyGrid : BaseGrid {
             role.InitModel(Grid.transform.position + FixedPos, Grid.transform.rotation);
         }
 
-        Singleton<MsgManager>.Instance.SendMessage("BattleShowInfo", InfoType.EnemyLifeBar, role.Model.transform, role);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_INFO, InfoType.EnemyLifeBar, role.Model.transform, role);
         role.Camp = eCamp.Monster;
         Singleton<BattleCenter>.Instance.EnemyRoles.Add(role);
     }
@@ -30,7 +30,7 @@ public class EnemyGrid : BaseGrid {
         base.OnGridClick();
         if(Item != null) {
             Role role = (Role)Item;
-            Singleton<MsgManager>.Instance.SendMessage("ShowRoleDetail", role);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.SHOW_ROLE_DETAIL, role);
         }
     }
 

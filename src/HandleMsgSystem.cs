@@ -9,23 +9,23 @@ public class HandleMsgSystem : Aspect, IStart, IDestroy
         Ads.OnAdsFinished = OnAdsFinished;
         Ads.OnAdsLoaded = OnAdsLoaded;
         Ads.RequestAds(Ads.AdsType.rewardVideo);
-        Singleton<MsgManager>.Instance.AddObserver("ShowRoleDetail", ObserverShowRoleDetail);
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterAttack", ObserverShowFightStart);
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterWait", ObserverShowTurnStart);
-        Singleton<MsgManager>.Instance.AddObserver("PositionRoleCard", ObserverPositionRoleCard);
-        Singleton<MsgManager>.Instance.AddObserver("MoveRoleCardToGrid", ObserverMoveCardToGrid);
-        Singleton<MsgManager>.Instance.AddObserver("AdsShowReward", ObserverShowRewardAds);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.SHOW_ROLE_DETAIL, ObserverShowRoleDetail);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverShowFightStart);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverShowTurnStart);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.POSITION_ROLE_CARD, ObserverPositionRoleCard);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.MOVE_ROLE_CARD_TO_GRID, ObserverMoveCardToGrid);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.ADS_SHOW_REWARD, ObserverShowRewardAds);
     }
     public void OnDestroy()
     {
         Ads.OnAdsFinished = null;
         Ads.OnAdsLoaded = null;
-        Singleton<MsgManager>.Instance.RemoveObserver("ShowRoleDetail", ObserverShowRoleDetail);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterAttack", ObserverShowFightStart);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterWait", ObserverShowTurnStart);
-        Singleton<MsgManager>.Instance.RemoveObserver("PositionRoleCard", ObserverPositionRoleCard);
-        Singleton<MsgManager>.Instance.RemoveObserver("MoveRoleCardToGrid", ObserverMoveCardToGrid);
-        Singleton<MsgManager>.Instance.RemoveObserver("AdsShowReward", ObserverShowRewardAds);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.SHOW_ROLE_DETAIL, ObserverShowRoleDetail);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverShowFightStart);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverShowTurnStart);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.POSITION_ROLE_CARD, ObserverPositionRoleCard);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.MOVE_ROLE_CARD_TO_GRID, ObserverMoveCardToGrid);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.ADS_SHOW_REWARD, ObserverShowRewardAds);
     }
     // Observer Detail
     private void ObserverShowRoleDetail(object[] data)
@@ -71,7 +71,7 @@ public class HandleMsgSystem : Aspect, IStart, IDestroy
             if (null != argType)
             {
                 Singleton<BattleCenter>.Instance.WatchAdsDone();
-                Singleton<MsgManager>.Instance.SendMessage("AdsRewardDone");
+                Singleton<MsgManager>.Instance.SendMessage(MsgDefine.ADS_REWARD_DONE);
             }
         }
     }

@@ -27,7 +27,7 @@ public class KeepGrid : BaseGrid
         {
             role.CreatCard(Grid.transform.position, true);
         }
-        Singleton<MsgManager>.Instance.SendMessage("MoveRoleCardToGrid", role.Card.transform, this, new System.Action(() =>
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.MOVE_ROLE_CARD_TO_GRID, role.Card.transform, this, new System.Action(() =>
         {
             role.Card.transform.SetParent(Grid.transform);
             role.Card.transform.localPosition = Vector3.zero;
@@ -142,7 +142,7 @@ public class KeepGrid : BaseGrid
         if (Item != null)
         {
             Role role = (Role)Item;
-            Singleton<MsgManager>.Instance.SendMessage("ShowRoleDetail", role);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.SHOW_ROLE_DETAIL, role);
         }
     }
 }

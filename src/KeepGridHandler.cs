@@ -11,13 +11,13 @@ public class KeepGridHandler : BaseGridHandler
         base.OnBeginDrag(eventData);
         if (m_isDragging) 
         {
-            Singleton<MsgManager>.Instance.SendMessage("BattleShowArrow", true, transform.position);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_ARROW, true, transform.position);
         }
     }
 
     public override void OnEndDrag(PointerEventData eventData)
     {
         base.OnEndDrag(eventData);
-        Singleton<MsgManager>.Instance.SendMessage("BattleHideArrow");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_HIDE_ARROW);
     }
 }

@@ -23,14 +23,14 @@ public class KeepGridsUI : UIBase
             }
         }
 
-        Singleton<MsgManager>.Instance.AddObserver("RefreshPlayerCoin", ObserverRefreshCoin);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_PLAYER_COIN, ObserverRefreshCoin);
     }
 
     public override void OnClose()
     {
         base.OnClose();
 
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshPlayerCoin", ObserverRefreshCoin);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_PLAYER_COIN, ObserverRefreshCoin);
     }
 
     private void ObserverRefreshCoin(params object[] msg)

@@ -15,7 +15,7 @@ public class ModelGridHandler : BaseGridHandler
         base.OnBeginDrag(eventData);
         if (m_isDragging)
         {
-            Singleton<MsgManager>.Instance.SendMessage("BattleShowArrow", false, transform.position);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_ARROW, false, transform.position);
         }
     }
 
@@ -26,6 +26,6 @@ public class ModelGridHandler : BaseGridHandler
             return;
         }
         base.OnEndDrag(eventData);
-        Singleton<MsgManager>.Instance.SendMessage("BattleHideArrow");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_HIDE_ARROW);
     }
 }

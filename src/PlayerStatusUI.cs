@@ -31,16 +31,16 @@ public class PlayerStatusUI : UIBase
     public override void OnOpen()
     {
         base.OnOpen();
-        Singleton<MsgManager>.Instance.AddObserver("RefreshPlayerExp", ObserverRefreshExp);
-        Singleton<MsgManager>.Instance.AddObserver("RefreshPlayerHP", ObserverRefreshHP);
-        Singleton<MsgManager>.Instance.AddObserver("RefreshPlayerCoin", ObserverRefreshCoin);
-        Singleton<MsgManager>.Instance.AddObserver("RefreshPlayerIncome", ObserverRefreshIncome);
-        Singleton<MsgManager>.Instance.AddObserver("RefreshBattleAttackTime", ObserverRefreshTime);
-        Singleton<MsgManager>.Instance.AddObserver("RefreshBattleWaitTime", ObserverRefreshTime);
-        Singleton<MsgManager>.Instance.AddObserver("RefreshBattleWave", ObserverRefreshWave);
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterWait", ObserverEnterWaitState);
-        Singleton<MsgManager>.Instance.AddObserver("BattleStateEnterAttack", ObserverQuitWaitState);
-        Singleton<MsgManager>.Instance.AddObserver("AdsRewardDone", ObserverAdsRewardDone);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_PLAYER_EXP, ObserverRefreshExp);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_PLAYER_HP, ObserverRefreshHP);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_PLAYER_COIN, ObserverRefreshCoin);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_PLAYER_INCOME, ObserverRefreshIncome);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_BATTLE_ATTACK_TIME, ObserverRefreshTime);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_BATTLE_WAIT_TIME, ObserverRefreshTime);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_BATTLE_WAVE, ObserverRefreshWave);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverEnterWaitState);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverQuitWaitState);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.ADS_REWARD_DONE, ObserverAdsRewardDone);
 
         timeTxt.text = "40";
 
@@ -49,16 +49,16 @@ public class PlayerStatusUI : UIBase
     public override void OnClose()
     {
         base.OnClose();
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshPlayerExp", ObserverRefreshExp);
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshPlayerHP", ObserverRefreshHP);
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshPlayerCoin", ObserverRefreshCoin);
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshPlayerIncome", ObserverRefreshIncome);
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshBattleAttackTime", ObserverRefreshTime);
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshBattleWaitTime", ObserverRefreshTime);
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshBattleWave", ObserverRefreshWave);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterWait", ObserverEnterWaitState);
-        Singleton<MsgManager>.Instance.RemoveObserver("BattleStateEnterAttack", ObserverQuitWaitState);
-        Singleton<MsgManager>.Instance.RemoveObserver("AdsRewardDone", ObserverAdsRewardDone);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_PLAYER_EXP, ObserverRefreshExp);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_PLAYER_HP, ObserverRefreshHP);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_PLAYER_COIN, ObserverRefreshCoin);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_PLAYER_INCOME, ObserverRefreshIncome);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_BATTLE_ATTACK_TIME, ObserverRefreshTime);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_BATTLE_WAIT_TIME, ObserverRefreshTime);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_BATTLE_WAVE, ObserverRefreshWave);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_WAIT, ObserverEnterWaitState);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.BATTLE_STATE_ENTER_ATTACK, ObserverQuitWaitState);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.ADS_REWARD_DONE, ObserverAdsRewardDone);
     }
 
     private void Update()
@@ -150,7 +150,7 @@ public class PlayerStatusUI : UIBase
 
     public void OnClickShowRewardAds()
     {
-        Singleton<MsgManager>.Instance.SendMessage("AdsShowReward");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.ADS_SHOW_REWARD);
     }
 
     public void OnClickSettingBtn()

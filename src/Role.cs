@@ -165,7 +165,7 @@ public class Role : Unit
         Card = GameObject.Instantiate(ResourceManager.LoadPrefabSync(ROLE_CARD_PATH) as GameObject, pos
             , Quaternion.identity, UIManager.GetUI<KeepGridsUI>().transform);
         Card.GetComponent<RoleCardItem>().Setup(this);
-        Singleton<MsgManager>.Instance.SendMessage("PositionRoleCard", Card.transform, pos, isUIPosition);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.POSITION_ROLE_CARD, Card.transform, pos, isUIPosition);
         return Card;
     }
 
@@ -209,7 +209,7 @@ public class Role : Unit
         var r = UnityEngine.Random.Range(0f, 100f);
         if (target.GetProperty(PropertyType.Dodge) - GetProperty(PropertyType.Accuracy) >= r)
         {
-            Singleton<MsgManager>.Instance.SendMessage("BattleShowInfo", InfoType.Miss, target.Model.transform, TextManager.GetText("UI_Miss"));
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_INFO, InfoType.Miss, target.Model.transform, TextManager.GetText("UI_Miss"));
             Singleton<AudioManager>.Instance.PlayOnceSingle("Battle_Dodge", 0.1f);
             return;
         }
@@ -246,11 +246,11 @@ public class Role : Unit
         float health = PropertyGroup.RemovePropertyDynamic(PropertyType.Health, dmg);
         if (isCri)
         {
-            Singleton<MsgManager>.Instance.SendMessage("BattleShowInfo", InfoType.Critical, Model.transform, "-" + Mathf.Round(dmg));
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_INFO, InfoType.Critical, Model.transform, "-" + Mathf.Round(dmg));
         }
         else
         {
-            Singleton<MsgManager>.Instance.SendMessage("BattleShowInfo", InfoType.Damage, Model.transform, "-" + Mathf.Round(dmg));
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_INFO, InfoType.Damage, Model.transform, "-" + Mathf.Round(dmg));
         }
         if (health <= 0)
         {
@@ -275,7 +275,7 @@ public class Role : Unit
             return;
         }
         PropertyGroup.AddPropertyDynamic(PropertyType.Health, num);
-        Singleton<MsgManager>.Instance.SendMessage("BattleShowInfo", InfoType.Heal, Model.transform, "+" + Mathf.Round(num));
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_SHOW_INFO, InfoType.Heal, Model.transform, "+" + Mathf.Round(num));
         BattleMono.GetSystem<EffectSystem>().NewEffect("Prefab/VFX/VFX_HealOnce", Model);
     }
 

@@ -26,7 +26,7 @@ public class RoleCardItem : MonoBehaviour
         infoBtn.onClick.RemoveAllListeners();
         infoBtn.onClick.AddListener(() =>
         {
-            Singleton<MsgManager>.Instance.SendMessage("ShowRoleDetail", m_role);
+            Singleton<MsgManager>.Instance.SendMessage(MsgDefine.SHOW_ROLE_DETAIL, m_role);
         });
     }
 }

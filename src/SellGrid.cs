@@ -20,7 +20,7 @@ public class SellGrid : BaseGrid {
             role.CreatCard(grid.Grid.transform.position, false);
         }
         // Selling and the effect run only once the card arrives at this slot.
-        Singleton<MsgManager>.Instance.SendMessage("MoveRoleCardToGrid", role.Card.transform, this, (Action)(() => {
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.MOVE_ROLE_CARD_TO_GRID, role.Card.transform, this, (Action)(() => {
             Singleton<BattleCenter>.Instance.SellGrid(role);
             BattleMono.GetSystem<EffectSystem>().NewEffect("Prefab/VFX/VFX_BuildMiss", Grid.transform.position, Quaternion.identity);
 

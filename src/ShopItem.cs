@@ -22,12 +22,12 @@ public class ShopItem : MonoBehaviour
 
     private void Start()
     {
-        Singleton<MsgManager>.Instance.AddObserver("RefreshPlayerCoin", ObserverRefreshCoin);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_PLAYER_COIN, ObserverRefreshCoin);
     }
 
     private void OnDestroy()
     {
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshPlayerCoin", ObserverRefreshCoin);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_PLAYER_COIN, ObserverRefreshCoin);
     }
 
     public void Setup(int index)
@@ -80,7 +80,7 @@ public class ShopItem : MonoBehaviour
             nodeBtn.onClick.RemoveAllListeners();
             nodeBtn.onClick.AddListener(() =>
             {
-                Singleton<MsgManager>.Instance.SendMessage("ShowRoleDetail", role);
+                Singleton<MsgManager>.Instance.SendMessage(MsgDefine.SHOW_ROLE_DETAIL, role);
             });
             //技能
             var count = 0;

@@ -14,7 +14,7 @@ public class ShopUI : UIBase
     public override void OnOpen()
     {
         base.OnOpen();
-        Singleton<MsgManager>.Instance.AddObserver("RefreshShopItem", ObserverRefreshShopItem);
+        Singleton<MsgManager>.Instance.AddObserver(MsgDefine.REFRESH_SHOP_ITEM, ObserverRefreshShopItem);
         Setup();
         Singleton<AudioManager>.Instance.PlayOnce("UI_CommonOpen");
     }
@@ -22,7 +22,7 @@ public class ShopUI : UIBase
     public override void OnClose()
     {
         base.OnClose();
-        Singleton<MsgManager>.Instance.RemoveObserver("RefreshShopItem", ObserverRefreshShopItem);
+        Singleton<MsgManager>.Instance.RemoveObserver(MsgDefine.REFRESH_SHOP_ITEM, ObserverRefreshShopItem);
         Singleton<AudioManager>.Instance.PlayOnceSingle("UI_CommonClose", 0.2f);
     }
 

@@ -82,12 +82,12 @@ public class WaitStage : BattleStage
             grid.OnItemInit(role);
         }
 
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerExp");
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerTeamCount");
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerCoin");
-        Singleton<MsgManager>.Instance.SendMessage("RefreshPlayerIncome");
-        Singleton<MsgManager>.Instance.SendMessage("RefreshBattleWave", Singleton<BattleCenter>.Instance.BattleData.Wave.ToString());
-        Singleton<MsgManager>.Instance.SendMessage("BattleStateEnterWait");
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_EXP);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_TEAMCOUNT);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_COIN);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_PLAYER_INCOME);
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_BATTLE_WAVE, Singleton<BattleCenter>.Instance.BattleData.Wave.ToString());
+        Singleton<MsgManager>.Instance.SendMessage(MsgDefine.BATTLE_STATE_ENTER_WAIT);
         stageTime = 0;
     }
 
