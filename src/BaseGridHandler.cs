@@ -126,7 +126,7 @@ public class BaseGridHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     /// </summary>
     protected BaseGridHandler GetGridHandler(GameObject obj)
     {
-        if (obj != null && obj != this.gameObject)
+        if (obj != null && obj != gameObject)
         {
             return obj.GetComponent<BaseGridHandler>();
         }

@@ -255,8 +255,7 @@ public class BaseSkill
     /// </summary>
     protected float PlusDamage(float dmg, float rate)
     {
-        float counterDmg = dmg + Role.GetProperty(PropertyType.Attack) * (1f + Role.GetProperty(PropertyType.AttackPerc)) * rate;
-        return counterDmg;
+        return dmg + Role.GetProperty(PropertyType.Attack) * (1f + Role.GetProperty(PropertyType.AttackPerc)) * rate;
     }
 
     /// <summary>

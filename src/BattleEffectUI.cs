@@ -89,7 +89,7 @@ public class BattleEffectUI : UIBase
         }
         else
         {
-            seq.Append(roleCardTrans.DOMove(roleCardTrans.transform.position + new Vector3(0.0f, 1.0f, 0.0f), 0.1f));
+            seq.Append(roleCardTrans.DOMove(roleCardTrans.position + new Vector3(0.0f, 1.0f, 0.0f), 0.1f));
             seq.Append(roleCardTrans.DOMove(targetPos, 0.2f));
             seq.Insert(0.2f, cardCanvasGroup.DOFade(0.0f, 0.1f));
         }

@@ -19,7 +19,7 @@ public class BattleGrid : BaseGrid {
     }
 
     //初始化物体数据
-    public override void OnItemInit(System.Object item) {
+    public override void OnItemInit(object item) {
         base.OnItemInit(item);
 
         Role role = (Role)Item;
@@ -48,15 +48,15 @@ public class BattleGrid : BaseGrid {
     //拖拽网格
     public override void OnGridEnter(BaseGrid grid) {
         // Take the dragged item before OnItemExit clears Item.
-        System.Object item = grid.Item;
+        object item = grid.Item;
         if(Item != null) {
-            System.Object item1 = Item;
+            object item1 = Item;
             // When this slot is occupied, the two slots swap units. A unit going back to a
             // KeepGrid gets a card again.
             OnItemExit();
 
             if(grid is KeepGrid) {
-                ((Role)item1).CreatCard(this.Grid.transform.position, false);
+                ((Role)item1).CreatCard(Grid.transform.position, false);
             }
 
             grid.OnItemExit();

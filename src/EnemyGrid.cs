@@ -11,7 +11,7 @@ public class EnemyGrid : BaseGrid {
     }
 
     //初始化物体数据
-    public override void OnItemInit(System.Object item) {
+    public override void OnItemInit(object item) {
         base.OnItemInit(item);
         Item = item;
         Role role = (Role)Item;

@@ -5,7 +5,7 @@ public class GameBase : MonoBehaviour
     void Awake()
     {
         ///防止windows端休眠
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         ///初始化管理器
         Singleton<ResourceManager>.Instance.InitializeManager(this);

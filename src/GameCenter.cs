@@ -15,13 +15,12 @@ public class GameCenter : Singleton<GameCenter> {
     /// </summary>
     public GameCenter() {
         Debug.Log("开始初始化");
-        MsgManager _ = Singleton<MsgManager>.Instance;
+        _ = Singleton<MsgManager>.Instance;
         configs = new Dictionary<string, CfgData<Config>>();
 
-        PlayerData _1 = Singleton<PlayerData>.Instance;
+        _ = Singleton<PlayerData>.Instance;
 
-        TextManager _2 = Singleton<TextManager>.Instance;
-        _2.InitText(GetConfigTable("text"));
+        Singleton<TextManager>.Instance.InitText(GetConfigTable("text"));
 
 
         Debug.Log("初始化结束");

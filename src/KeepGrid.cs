@@ -73,7 +73,7 @@ public class KeepGrid : BaseGrid
             }
             if (upgrades.Count >= 3)
             {
-                UnityEngine.Debug.Log("合成高级卡片");
+                Debug.Log("合成高级卡片");
                 Role newRole = new Role();
                 newRole.OnInit(Singleton<GameCenter>.Instance.GetConfig("role", nextId));
                 Role role1 = (Role)upgrades[1].Item;

@@ -39,7 +39,7 @@ public class LifeBarInfo : BattleInfoBase
         {
             if (i < m_divisionList.Count)
             {
-                m_divisionList[i].gameObject.SetActive(true);
+                m_divisionList[i].SetActive(true);
             }
             else
             {
@@ -53,7 +53,7 @@ public class LifeBarInfo : BattleInfoBase
         }
         for (int i = hpCount; i < m_divisionList.Count; i++)
         {
-            m_divisionList[i].gameObject.SetActive(false);
+            m_divisionList[i].SetActive(false);
         }
         
         // Stars

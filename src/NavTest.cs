@@ -16,7 +16,7 @@ public class NavTest : MonoBehaviour
         }
 
         // Stops moving and turning once within 1 unit of the target.
-        if ((target.position - this.transform.position).magnitude < 1)
+        if ((target.position - transform.position).magnitude < 1)
         {
             return;
         }
@@ -28,9 +28,9 @@ public class NavTest : MonoBehaviour
         }
 
         // Moves along the current facing before turning, so the path curves toward the target.
-        this.transform.Translate(Vector3.forward * speed * Time.deltaTime);
+        transform.Translate(Vector3.forward * speed * Time.deltaTime);
 
         Quaternion newQuaternion = Quaternion.LookRotation((target.position - transform.position).normalized, transform.up);
-        this.transform.rotation = Quaternion.LerpUnclamped(transform.rotation, newQuaternion, rotaSpeed * Time.deltaTime);
+        transform.rotation = Quaternion.LerpUnclamped(transform.rotation, newQuaternion, rotaSpeed * Time.deltaTime);
     }
 }

@@ -100,7 +100,7 @@ public class PlayerStatusUI : UIBase
     private void ObserverRefreshIncome(params object[] msg)
     {
         int incomeGold = MathG.GetMaxValueInDic(Singleton<BattleCenter>.Instance.BattleData.Wave, Singleton<BattleCenter>.Instance.BattleData.LevelGolds) + 1;
-        incomeGold += Mathf.Min((int)(Singleton<BattleCenter>.Instance.BattleData.Gold * 0.1f), 5);
+        incomeGold += Mathf.Min((int)(Singleton<BattleCenter>.Instance.BattleData.Gold * Singleton<BattleCenter>.Instance.BattleData.GoldRate), 5);
         incomeTxt.text = "+" + incomeGold;
     }
     private void ObserverRefreshTime(params object[] msg)

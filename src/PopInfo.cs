@@ -14,10 +14,9 @@ public class PopInfo : BattleInfoBase
 
         m_lifeTime = 2.0f;
 
-        string resourceStr = (string)param;
-        infoTxt.text = resourceStr;
+        infoTxt.text = (string)param;
 
-        transform.localPosition = UIUtils.TransPointWorldToUI(m_parent, m_bindTrans.transform.position) + new Vector2(0.0f, 50.0f);
+        transform.localPosition = UIUtils.TransPointWorldToUI(m_parent, m_bindTrans.position) + new Vector2(0.0f, 50.0f);
     }
 
     public override void OnUpdate()
@@ -29,6 +28,6 @@ public class PopInfo : BattleInfoBase
             return;
         }
 
-        transform.localPosition = UIUtils.TransPointWorldToUI(m_parent, m_bindTrans.transform.position) + new Vector2(0.0f, 50.0f);
+        transform.localPosition = UIUtils.TransPointWorldToUI(m_parent, m_bindTrans.position) + new Vector2(0.0f, 50.0f);
     }
 }

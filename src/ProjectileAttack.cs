@@ -8,8 +8,7 @@ public class ProjectileAttack : AttackSkill
         Role target = Role.PropertyGroup.Target;
         if (target != null && target.CurrentState != eActionState.Dead)
         {
-            string[] talent = Values;
-            RangePrj prj =(RangePrj)BattleMono.GetSystem<ProjectileSystem>().AddProjectile(ePrjType.RangePrj, talent[0], Role.Model.transform.position + new Vector3(0, 0.5f, 0), Role.Model.transform.rotation);
+            RangePrj prj =(RangePrj)BattleMono.GetSystem<ProjectileSystem>().AddProjectile(ePrjType.RangePrj, Values[0], Role.Model.transform.position + new Vector3(0, 0.5f, 0), Role.Model.transform.rotation);
             prj.Speed = 9f;
             prj.Projectile.localRotation = Role.Model.transform.localRotation * Quaternion.Euler(-45f, 0, 0);
             prj.Target = target.Model.transform;

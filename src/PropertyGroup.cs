@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 /// <summary>
 /// 属性组
@@ -59,7 +58,7 @@ public class PropertyGroup
         {
             Propertys[propertyType] = num;
         }
-        return (Propertys[propertyType]);
+        return Propertys[propertyType];
     }
     /// <summary>
     /// 重置属性
@@ -128,7 +127,7 @@ public class PropertyGroup
         {
             Propertys[propertyType] = -num;
         }
-        return (Propertys[propertyType]);
+        return Propertys[propertyType];
     }
 
     /// <summary>
@@ -191,7 +190,7 @@ public class PropertyGroup
     {
         if (OnDynamicPropertyChanges.ContainsKey(e))
         {
-            OnDynamicPropertyChanges[e] = (FloatDelegate)Delegate.Remove(OnDynamicPropertyChanges[e], f);
+            OnDynamicPropertyChanges[e] -= f;
         }
     }
     /// <summary>
@@ -203,7 +202,7 @@ public class PropertyGroup
     {
         if (OnDynamicPropertyChanges.ContainsKey(e))
         {
-            OnDynamicPropertyChanges[e] = (FloatDelegate)Delegate.Combine(OnDynamicPropertyChanges[e], f);
+            OnDynamicPropertyChanges[e] += f;
         }
         else
         {

@@ -48,16 +48,16 @@ public class RangePrj : PrjHandlerBase
             deltaHor.y = Mathf.Lerp(0, -ThrowPower, 1 - Smooth(m_remainTime * 2 / m_perposeTime)) * Time.deltaTime;
         }
         // 施加位移
-        Projectile.transform.position += deltaHor;
+        Projectile.position += deltaHor;
         // 高度兜底
-        if (Projectile.transform.position.y < targetPos.y)
+        if (Projectile.position.y < targetPos.y)
         {
-            Projectile.transform.position = new Vector3(Projectile.transform.position.x, targetPos.y, Projectile.transform.position.z);
+            Projectile.position = new Vector3(Projectile.position.x, targetPos.y, Projectile.position.z);
         }
         // 朝向
         if (deltaHor.sqrMagnitude > 0.01f)
         {
-            Projectile.transform.forward = deltaHor.normalized;
+            Projectile.forward = deltaHor.normalized;
         }
     }
     private static float Smooth(float t)

@@ -104,7 +104,7 @@ public class Role : Unit
         GameObject model;
         if (Config.GetData("Class") == "Gladiator")
         {
-            model = ResourceManager.AllocObjectSync(Config.GetData("Model")).gameObject;
+            model = ResourceManager.AllocObjectSync(Config.GetData("Model"));
         }
         else
         {
@@ -115,7 +115,6 @@ public class Role : Unit
         model.transform.SetParent(Model.transform);
         model.transform.localPosition = Vector3.zero;
         model.transform.localRotation = Quaternion.identity;
-        var unitPre = Model.GetComponent<Unit_Prefab>();
         Model.GetComponentInChildren<RoleTrigger>().Role = this;
         Animator = model.GetComponent<Animator>();
         Animator.GetComponent<AnimCaller>().StrDelegate = (p) =>

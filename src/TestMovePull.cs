@@ -14,6 +14,6 @@ public class TestMovePull : MonoBehaviour
 
         // Translate uses local space, so direct is per-second movement along the object's own
         // axes.
-        this.transform.Translate(direct * Time.deltaTime);
+        transform.Translate(direct * Time.deltaTime);
     }
 }

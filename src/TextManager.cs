@@ -20,11 +20,11 @@ public class TextManager : Manager<TextManager>
         string systemLanguage = Application.systemLanguage.ToString();
         if (systemLanguage.CompareTo("ChineseSimplified") == 0 || systemLanguage.CompareTo("ChineseTraditional") == 0 || systemLanguage.CompareTo("Chinese") == 0)
         {
-            this.m_languageType = LanguageType.cn;
+            m_languageType = LanguageType.cn;
         }
         else
         {
-            this.m_languageType = LanguageType.en;
+            m_languageType = LanguageType.en;
         }
     }
 
@@ -45,7 +45,7 @@ public class TextManager : Manager<TextManager>
         if (texts.ContainsKey(id))
         {
             // The enum value indexes lang, so cn must be 0 and en 1 to match InitText.
-            return texts[id].lang[(int)this.m_languageType];
+            return texts[id].lang[(int)m_languageType];
         }
         // A missing id returns a visible placeholder with the id instead of throwing.
         return "缺少文本:" + id;

@@ -33,7 +33,7 @@ public class UIArrow : MonoBehaviour
             var vector = m_end - m_start;
             var len = vector.magnitude;
             m_rectTrans.sizeDelta = new Vector2(len, m_rectTrans.sizeDelta.y);
-            m_rectTrans.eulerAngles = new Vector3(0, 0, Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg); ;
+            m_rectTrans.eulerAngles = new Vector3(0, 0, Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg);
             // The shader length scales with pixel length: a 400-unit arrow sets _Length to 2.
             m_arrowMat.SetFloat("_Length", len / 200);
         }

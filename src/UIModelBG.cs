@@ -24,6 +24,6 @@ public class UIModelBG : MonoBehaviour {
 
     void Start() {
         // Fades the backdrop image to alpha 0.25 over 0.4 s.
-        DOTweenModuleUI.DOFade(image, 0.25f, 0.4f);
+        image.DOFade(0.25f, 0.4f);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public abstract class Unit
 {
-    public UnityEngine.GameObject Prefab { get; set; }
+    public GameObject Prefab { get; set; }
     public eCamp Camp { get; set; }
 
     public abstract void OnInit(Config config);
