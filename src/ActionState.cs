@@ -60,11 +60,11 @@ public abstract class ActionState
             }
             // This is the plain distance, not the squared one, to match TargetRange and
             // AttackRange units.
-            float sqrMagintude = (tmp.Model.transform.position - role.Model.transform.position).magnitude;
+            float distance = (tmp.Model.transform.position - role.Model.transform.position).magnitude;
             // On equal distances the earlier target is kept.
-            if (sqrMagintude < role.PropertyGroup.TargetRange)
+            if (distance < role.PropertyGroup.TargetRange)
             {
-                role.PropertyGroup.TargetRange = sqrMagintude;
+                role.PropertyGroup.TargetRange = distance;
                 role.PropertyGroup.Target = tmp;
             }
         }
@@ -111,7 +111,7 @@ public abstract class ActionState
     protected Role GetNearestEnemy()
     {
         Role targetRole = null;
-        float minMagnitude = 0;
+        float minSqrDistance = 0;
         List<Role> targetList = null;
         //切换构建类型
         switch (role.Camp)
@@ -133,17 +133,17 @@ public abstract class ActionState
         }
         foreach (var tmp in targetList)
         {
-            var vector = tmp.Model.transform.position - role.Model.transform.position;
-            var magnitude = vector.sqrMagnitude;
+            var offset = tmp.Model.transform.position - role.Model.transform.position;
+            var sqrDistance = offset.sqrMagnitude;
             if (targetRole == null)
             {
                 targetRole = tmp;
-                minMagnitude = magnitude;
+                minSqrDistance = sqrDistance;
             }
-            else if (magnitude < minMagnitude)
+            else if (sqrDistance < minSqrDistance)
             {
                 targetRole = tmp;
-                minMagnitude = magnitude;
+                minSqrDistance = sqrDistance;
             }
         }
         return targetRole;

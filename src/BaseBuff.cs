@@ -8,7 +8,7 @@ public class BaseBuff
     /// <summary>
     /// 存活时间
     /// </summary>
-    private float Count;
+    private float Life;
 
     /// <summary>
     /// 特效物体
@@ -46,7 +46,7 @@ public class BaseBuff
     public virtual void InitBuff(Role role)
     {
         Role = role;
-        Count = float.Parse(Config.GetData("Life"));
+        Life = float.Parse(Config.GetData("Life"));
         Level = int.Parse(Config.GetData("Level"));
 
         string vfxConfig = Config.GetData("VFX");
@@ -65,10 +65,10 @@ public class BaseBuff
     /// </summary>
     public virtual void Update()
     {
-        if (Count > 0)
+        if (Life > 0)
         {
-            Count -= Time.deltaTime;
-            if (Count <= 0)
+            Life -= Time.deltaTime;
+            if (Life <= 0)
             {
                 Clear();
             }
@@ -92,7 +92,7 @@ public class BaseBuff
     /// </summary>
     public void ResetTime() 
     {
-        Count = float.Parse(Config.GetData("Life"));
+        Life = float.Parse(Config.GetData("Life"));
     }
 
     /// <summary>

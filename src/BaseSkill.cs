@@ -272,12 +272,12 @@ public class BaseSkill
     /// </summary>
     protected void HitVoice() 
     {
-        string castVoice = Config.GetData("HitAudio");
-        if (castVoice == "0")
+        string hitVoice = Config.GetData("HitAudio");
+        if (hitVoice == "0")
         {
             return;
         }
-        Singleton<AudioManager>.Instance.PlayOnceSingle(castVoice, 0.2f);
+        Singleton<AudioManager>.Instance.PlayOnceSingle(hitVoice, 0.2f);
     }
 
     /// <summary>

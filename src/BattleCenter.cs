@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class BattleCenter : Singleton<BattleCenter>
 {
 
-    private Dictionary<eBattleStage, BattleStage> BattleStage;
+    private Dictionary<eBattleStage, BattleStage> m_battleStages;
     public List<Role> PlayerRoles;
     public List<Role> EnemyRoles;
     public List<Role> DyingRoles;
@@ -53,7 +53,7 @@ public class BattleCenter : Singleton<BattleCenter>
     {
         // Every eBattleStage passed to ChangeBattleStage must have an entry here, or the
         // dictionary lookup throws.
-        BattleStage = new Dictionary<eBattleStage, BattleStage>
+        m_battleStages = new Dictionary<eBattleStage, BattleStage>
         {
             { eBattleStage.Wait, new WaitStage() },
             { eBattleStage.Attack, new AttackStage() },
@@ -104,9 +104,9 @@ public class BattleCenter : Singleton<BattleCenter>
             {
                 if (BattleData.PlayerRoles[i] != null && BattleData.PlayerRoles[i] != "")
                 {
-                    Role firstrole = new Role();
-                    firstrole.OnInit(Singleton<GameCenter>.Instance.GetConfig("role", BattleData.PlayerRoles[i]));
-                    GridCenter.PlayerGrids[i].OnItemInit(firstrole);
+                    Role playerRole = new Role();
+                    playerRole.OnInit(Singleton<GameCenter>.Instance.GetConfig("role", BattleData.PlayerRoles[i]));
+                    GridCenter.PlayerGrids[i].OnItemInit(playerRole);
                 }
             }
             // Keep slots are restored the same way, with a card placed at each slot's position.
@@ -114,10 +114,10 @@ public class BattleCenter : Singleton<BattleCenter>
             {
                 if (BattleData.KeepRoles[i] != null && BattleData.KeepRoles[i] != "")
                 {
-                    Role one = new Role();
-                    one.OnInit(Singleton<GameCenter>.Instance.GetConfig("role", BattleData.KeepRoles[i]));
-                    one.CreatCard(GridCenter.KeepGrids[i].Grid.transform.position, true);
-                    GridCenter.KeepGrids[i].OnItemInit(one);
+                    Role keepRole = new Role();
+                    keepRole.OnInit(Singleton<GameCenter>.Instance.GetConfig("role", BattleData.KeepRoles[i]));
+                    keepRole.CreatCard(GridCenter.KeepGrids[i].Grid.transform.position, true);
+                    GridCenter.KeepGrids[i].OnItemInit(keepRole);
                 }
             }
         }
@@ -146,14 +146,14 @@ public class BattleCenter : Singleton<BattleCenter>
     {
         // The old stage ends before CurrentStage changes, so its cleanup still sees the previous
         // stage.
-        BattleStage[CurrentStage].OnStageEnd();
+        m_battleStages[CurrentStage].OnStageEnd();
         CurrentStage = stage;
-        BattleStage[CurrentStage].OnStageStart();
+        m_battleStages[CurrentStage].OnStageStart();
     }
 
     public void Update()
     {
-        BattleStage[CurrentStage]?.OnStageUpdate();
+        m_battleStages[CurrentStage]?.OnStageUpdate();
 
         if (CurrentStage == eBattleStage.Attack)
         {
@@ -412,10 +412,10 @@ public class BattleCenter : Singleton<BattleCenter>
         }
     }
 
-    public void BuyGrid(int count, Vector3 pos)
+    public void BuyGrid(int shopIndex, Vector3 pos)
     {
         Role role = new Role();
-        Config config = Singleton<GameCenter>.Instance.GetConfig("role", BattleData.Shops[count]);
+        Config config = Singleton<GameCenter>.Instance.GetConfig("role", BattleData.Shops[shopIndex]);
         role.OnInit(config);
         // The price is the config's Rare value.
         int cost = int.Parse(role.Config.GetData("Rare"));
@@ -435,8 +435,8 @@ public class BattleCenter : Singleton<BattleCenter>
                 grid.OnItemInit(role);
 
                 // Null marks the shop slot as sold.
-                BattleData.Shops[count] = null;
-                Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_SHOP_ITEM, count);
+                BattleData.Shops[shopIndex] = null;
+                Singleton<MsgManager>.Instance.SendMessage(MsgDefine.REFRESH_SHOP_ITEM, shopIndex);
 
                 buy = true;
                 break;
@@ -581,12 +581,12 @@ public class BattleEnemyCreator
         m_curWave = 0;
         m_preEnemyTeamData = new List<EnemyCreateData>();
 
-        var list = Singleton<GameCenter>.Instance.GetConfigTable("waveRoleInfo");
+        var table = Singleton<GameCenter>.Instance.GetConfigTable("waveRoleInfo");
         // Configs are grouped by Rare values 1 to 5 into indices 0 to 4. Any other Rare value is
         // out of range.
-        foreach (object key in list.Keys)
+        foreach (object key in table.Keys)
         {
-            var item = list.GetCfgData(key as string);
+            var item = table.GetCfgData(key as string);
             int rareIndex = int.Parse(item.GetData("Rare")) - 1;
             if (m_configRareList[rareIndex] == null)
             {
@@ -701,11 +701,11 @@ public class BattleEnemyCreator
         return list[UnityEngine.Random.Range(0, list.Count)];
     }
 
-    private int GetPreferRare(int level)
+    private int GetPreferRare(int teamCount)
     {
         // A team of 1 or 2 gives rare index 0, 3 or 4 gives 1, and so on, capped at 4 from a team
         // of 9.
-        return Mathf.Min((level - 1) / 2, 4);
+        return Mathf.Min((teamCount - 1) / 2, 4);
     }
 }
 

@@ -50,17 +50,17 @@ public class BattleGrid : BaseGrid {
         // Take the dragged item before OnItemExit clears Item.
         object item = grid.Item;
         if(Item != null) {
-            object item1 = Item;
+            object ownItem = Item;
             // When this slot is occupied, the two slots swap units. A unit going back to a
             // KeepGrid gets a card again.
             OnItemExit();
 
             if(grid is KeepGrid) {
-                ((Role)item1).CreatCard(Grid.transform.position, false);
+                ((Role)ownItem).CreatCard(Grid.transform.position, false);
             }
 
             grid.OnItemExit();
-            grid.OnItemInit(item1);
+            grid.OnItemInit(ownItem);
             OnItemInit(item);
         } else {
             grid.OnItemExit();

@@ -15,15 +15,15 @@ public class BattleMono : MonoBehaviour
         UIManager.OpenUI<BattleInfoUI>();
         UIManager.OpenUI<BattleEffectUI>();
         UIManager.OpenUI<KeepGridsUI>();
-        var nodes = GroupNodes[0].Nodes;
-        for (int i = 0; i < nodes.Length; ++i)
+        var playerNodes = GroupNodes[0].Nodes;
+        for (int i = 0; i < playerNodes.Length; ++i)
         {
-            Singleton<BattleCenter>.Instance.GridCenter.PlayerGrids.Add(new BattleGrid(nodes[i].GetComponent<BaseGridHandler>(), i.ToString()));
+            Singleton<BattleCenter>.Instance.GridCenter.PlayerGrids.Add(new BattleGrid(playerNodes[i].GetComponent<BaseGridHandler>(), i.ToString()));
         }
-        var nodes2 = GroupNodes[1].Nodes;
-        for (int i = 0; i < nodes2.Length; i++)
+        var enemyNodes = GroupNodes[1].Nodes;
+        for (int i = 0; i < enemyNodes.Length; i++)
         {
-            Singleton<BattleCenter>.Instance.GridCenter.EnemyGrids.Add(new EnemyGrid(nodes2[i].GetComponent<BaseGridHandler>(), i.ToString()));
+            Singleton<BattleCenter>.Instance.GridCenter.EnemyGrids.Add(new EnemyGrid(enemyNodes[i].GetComponent<BaseGridHandler>(), i.ToString()));
         }
     }
     private void Start() {

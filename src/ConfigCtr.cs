@@ -5,7 +5,7 @@ using System.Xml;
 /// </summary>
 public abstract class ConfigCtr
 {
-    protected delegate void LoadDelegate(XmlElement xl1);
+    protected delegate void LoadDelegate(XmlElement element);
 
     /// <summary>
     /// 加载配置函数
@@ -14,15 +14,15 @@ public abstract class ConfigCtr
     protected void LoadCfg(XmlNodeList xmlNodeList)
     {
         // Every node must be an element, because the foreach cast throws on comment or text nodes.
-        foreach (XmlElement xl1 in xmlNodeList)
+        foreach (XmlElement element in xmlNodeList)
         {
-            LoadFunc(xl1);
+            LoadFunc(element);
         }
     }
 
     /// <summary>
     /// 配置加载函数
     /// </summary>
-    /// <param name="xl1"></param>
-    protected abstract void LoadFunc(XmlElement xl1);
+    /// <param name="element"></param>
+    protected abstract void LoadFunc(XmlElement element);
 }

@@ -8,13 +8,13 @@ public class FlyingKunai : ActionSkill
     {
         base.OnSkillActive();
         Role target = null;
-        var Hp = 0f;
+        var maxHp = 0f;
         List<Role> targetList = Singleton<BattleCenter>.Instance.GetTargetRoles(Role.Camp);
         foreach (var t in targetList)
         {
-            if (t.PropertyGroup.DynamicPropertys[PropertyType.Health] > Hp)
+            if (t.PropertyGroup.DynamicPropertys[PropertyType.Health] > maxHp)
             {
-                Hp = t.PropertyGroup.DynamicPropertys[PropertyType.Health];
+                maxHp = t.PropertyGroup.DynamicPropertys[PropertyType.Health];
                 target = t;
             }
         }

@@ -7,13 +7,13 @@ public class HealLight : ActionSkill
     {
         base.OnSkillActive();
         Role target = null;
-        float Hp = 9999f;
+        float minHp = 9999f;
         List<Role> targets = Singleton<BattleCenter>.Instance.GetFriendRoles(Role.Camp);
         foreach (var t in targets)
         {
-            if (t.PropertyGroup.DynamicPropertys[PropertyType.Health] < Hp)
+            if (t.PropertyGroup.DynamicPropertys[PropertyType.Health] < minHp)
             {
-                Hp = t.PropertyGroup.DynamicPropertys[PropertyType.Health];
+                minHp = t.PropertyGroup.DynamicPropertys[PropertyType.Health];
                 target = t;
             }
         }

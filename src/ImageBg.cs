@@ -24,8 +24,8 @@ public class ImageBg : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
         // position is in screen pixels.
         float distance = Vector2.Distance(transform.position, Input.mousePosition);  //计算两物体之间的距离
 
-        Vector2 direction2 = Input.mousePosition - transform.position;
-        Vector2 direction = direction2.normalized;
+        Vector2 offset = Input.mousePosition - transform.position;
+        Vector2 direction = offset.normalized;
 
         //atan2求得弧度和计算机的pai单位不一样，所以 Mathf.Atan2（y,x）*Mathf.Rad2Deg     Rad2Deg 用来转换角度值和弧度值
         float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;    //根据两个轴上的值求的方向角（默认指右）

@@ -5,21 +5,21 @@ public class MapCtr : MonoBehaviour
     public Transform PlayerBorn;
     public Transform[] EnemyBorns;
 
-    private int count;
+    private int m_nextIndex;
 
     public void Init()
     {
-        count = EnemyBorns.Length - 1;
+        m_nextIndex = EnemyBorns.Length - 1;
     }
 
     public Transform GetEnemyBornPoint()
     {
-        int num = count;
-        count--;
-        if (count < 0)
+        int index = m_nextIndex;
+        m_nextIndex--;
+        if (m_nextIndex < 0)
         {
-            count = EnemyBorns.Length - 1;
+            m_nextIndex = EnemyBorns.Length - 1;
         }
-        return EnemyBorns[num];
+        return EnemyBorns[index];
     }
 }

@@ -6,16 +6,16 @@ public class PowerBlade : PassiveSkill
     public override void OnBattleInit()
     {
         base.OnBattleInit();
-        Role.SkillGroup.Attack.ActionStart += Action;
+        Role.SkillGroup.Attack.ActionStart += DrainTargetPower;
     }
 
     public override void OnSkillClear()
     {
         base.OnSkillClear();
-        Role.SkillGroup.Attack.ActionStart -= Action;
+        Role.SkillGroup.Attack.ActionStart -= DrainTargetPower;
     }
 
-    void Action()
+    void DrainTargetPower()
     {
         Role target = Role.PropertyGroup.Target;
         if (target == null || target.CurrentState == eActionState.Dead)

@@ -107,18 +107,18 @@ public class RoleDetailUI : UIBase
         ShowSkill(0);
     }
 
-    private void ShowSkill(int count)
+    private void ShowSkill(int index)
     {
-        m_curIndex = count;
+        m_curIndex = index;
         // Fades in only when hidden, so switching between skills does not restart the fade.
         if (!skillCanvasGroup.gameObject.activeInHierarchy)
         {
             skillCanvasGroup.gameObject.SetActive(true);
             skillCanvasGroup.DOFade(1,0.2f);
         }
-        // Built in the same order as InitRoleDetail so count matches the clicked slot's index.
+        // Built in the same order as InitRoleDetail so index is the clicked slot's index.
         var skills = (m_Role.Config.GetData("PowerSkill") + ";" + m_Role.Config.GetData("Skill")).Split(';');
-        Config skillCfg = Singleton<GameCenter>.Instance.GetConfig("skill", skills[count]);
+        Config skillCfg = Singleton<GameCenter>.Instance.GetConfig("skill", skills[index]);
         skillNameTxt.text = TextManager.GetText(skillCfg.GetData("Name"));
         skillDecTxt.text = TextManager.GetText(skillCfg.GetData("Desc"));
         var str = TextManager.GetText(skillCfg.GetData("EffectDesc"));

@@ -131,11 +131,11 @@ public class SkillGroup
         return false;
     }
 
-    public BaseSkill GetSkillDynamic(string id)
+    public BaseSkill GetSkillDynamic(string className)
     {
         for (int i = 0; i < m_dynamicSkills.Count; i++)
         {
-            if (m_dynamicSkills[i].Config.GetData("Class") == id)
+            if (m_dynamicSkills[i].Config.GetData("Class") == className)
             {
                 return m_dynamicSkills[i];
             }
@@ -146,11 +146,11 @@ public class SkillGroup
     /// <summary>
     /// 通过类型获取状态
     /// </summary>
-    public BaseBuff GetBuffByClass(string id)
+    public BaseBuff GetBuffByClass(string className)
     {
         for (int i = 0; i < m_buffs.Count; i++)
         {
-            if (m_buffs[i].Config.GetData("Class") == id)
+            if (m_buffs[i].Config.GetData("Class") == className)
             {
                 return m_buffs[i];
             }
@@ -158,11 +158,11 @@ public class SkillGroup
         return null;
     }
 
-    public BaseBuff GetBuffByGroup(string id)
+    public BaseBuff GetBuffByGroup(string group)
     {
         for (int i = 0; i < m_buffs.Count; i++)
         {
-            if (!m_buffs[i].IsRemoved && m_buffs[i].Config.GetData("Group") == id)
+            if (!m_buffs[i].IsRemoved && m_buffs[i].Config.GetData("Group") == group)
             {
                 return m_buffs[i];
             }

@@ -23,7 +23,7 @@ public class SoulFire : PassiveSkill
         {
             return;
         }
-        List<Role> target = new List<Role>();
+        List<Role> candidates = new List<Role>();
         List <Role> targetList = Singleton<BattleCenter>.Instance.GetTargetRoles(Role.Camp);
         foreach (var t in targetList)
         {
@@ -31,13 +31,13 @@ public class SoulFire : PassiveSkill
                 continue;
             if ((t.Model.transform.position - Role.Model.transform.position).magnitude>Role.GetProperty(PropertyType.AttackRange)*1.35f)
                 continue;
-            target.Add(t);
+            candidates.Add(t);
         }
         for(int i = 0; i < int.Parse(Values[1]); i++)
         {
-            if (target.Count > 0)
+            if (candidates.Count > 0)
             {
-                var role = target[UnityEngine.Random.Range(0, target.Count)];
+                var role = candidates[UnityEngine.Random.Range(0, candidates.Count)];
                 var prj = (RangePrj)BattleMono.GetSystem<ProjectileSystem>().AddProjectile(ePrjType.RangePrj, Values[2], Role.Model.transform.position + new Vector3(0, 0.5f, 0), Role.Model.transform.rotation);
                 prj.Speed = 9f;
                 prj.Projectile.localRotation = Role.Model.transform.localRotation * Quaternion.Euler(-45f, 0, 0);
@@ -50,7 +50,7 @@ public class SoulFire : PassiveSkill
                         role.OnDamage(Role, PlusDamage(0,1));
                     }
                 };
-                target.Remove(role);
+                candidates.Remove(role);
             }
         }
     }

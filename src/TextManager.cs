@@ -56,10 +56,10 @@ public class TextManager : Manager<TextManager>
     {
         // GetText depends on this having run, since texts is null until then.
         texts = new Dictionary<string, TextData>();
-        var text = (CfgData<Config>)data;
-        foreach (string id in text.Keys)
+        var table = (CfgData<Config>)data;
+        foreach (string id in table.Keys)
         {
-            Config config = text.GetCfgData(id);
+            Config config = table.GetCfgData(id);
             TextData td = new TextData
             {
                 id = config.Id,

@@ -30,10 +30,10 @@ public class UIArrow : MonoBehaviour
         set
         {
             m_end = value;
-            var vector = m_end - m_start;
-            var len = vector.magnitude;
+            var delta = m_end - m_start;
+            var len = delta.magnitude;
             m_rectTrans.sizeDelta = new Vector2(len, m_rectTrans.sizeDelta.y);
-            m_rectTrans.eulerAngles = new Vector3(0, 0, Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg);
+            m_rectTrans.eulerAngles = new Vector3(0, 0, Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg);
             // The shader length scales with pixel length: a 400-unit arrow sets _Length to 2.
             m_arrowMat.SetFloat("_Length", len / 200);
         }
